@@ -1,0 +1,26 @@
+using FennoNia.Views.Pages;
+using FennoNia.Views.Windows;
+using Prism.Regions;
+using Prism.Unity;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Windows.Media.Animation;
+using Prism.Ioc;
+using FennoNia.Services;
+using Microsoft.Win32;
+using Prism.Events;
+
+namespace FennoNia.Views.Contents
+{
+    public partial class TutorialUserControl : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; this control has no code-behind logic of its own.
+        /// </summary>
+        public TutorialUserControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
