@@ -3,12 +3,10 @@ using FennoNia.Views;
 using Prism.Regions;
 using Prism.Mvvm;
 using Prism.Commands;
-using Prism.Events;
 using System.Windows;
 using System.ComponentModel.Design;
 using FennoNia.Views.Contents;
 using FennoNia.Models;
-using FennoNia.Views.AdminContents;
 
 namespace FennoNia.ViewModels
 {

@@ -1,11 +1,9 @@
-using EastAsianWidthDotNet;
 using FennoNia.Models;
 using FennoNia.Services;
 using FennoNia.Util;
 using FennoNia.Views;
 using FennoNia.Views.Contents;
 using Prism.Commands;
-using Prism.Events;
 using Prism.Ioc;
 using Prism.Mvvm;
 using System;
