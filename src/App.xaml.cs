@@ -11,7 +11,6 @@ using FennoNia.ViewModels;
 using FennoNia.ViewModels.Contents;
 using FennoNia.Views;
 using FennoNia.Views.Contents;
-using Prism;
 using Prism.Ioc;
 using Prism.Unity;
 using WalkThroughWindow = FennoNia.Views.WalkThroughWindow;

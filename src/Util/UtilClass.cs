@@ -1,9 +1,6 @@
 using AngleSharp;
 using AngleSharp.Html.Parser;
-using FennoNia.Mute;
 using FennoNia.Models;
-using FennoNia.Models.DataConverter.Constants;
-using FennoNia.Util.Constants;
 using FennoNia.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using FennoNia.Mute;
 using FennoNia.Models;
 using FennoNia.ViewModels;
 using FennoNia.Views;

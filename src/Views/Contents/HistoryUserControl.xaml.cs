@@ -1,9 +1,7 @@
 using LiveCharts;
 using System.Windows;
 using System.Windows.Controls;
-using FennoNia.Writelog;
 using LiveCharts.Wpf;
-using static FennoNia.MainWindowViewModel;
 using System.Net.Http;
 using System.IO.Ports;
 using System.Net.NetworkInformation;

@@ -1,12 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FennoNia.Controls;
-using FennoNia.SerialDevice;
-using FennoNia.Views.Dialogs;
-using FennoNia.Views.Windows.Menu;
-using FennoNia.Writelog;
-using static FennoNia.MainWindowViewModel;
-using static FennoNia.SerialDevice.BatteryCommunicationClass;
 
 namespace FennoNia.Views.Contents
 {

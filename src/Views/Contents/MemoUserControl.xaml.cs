@@ -1,13 +1,7 @@
 using FennoNia.Util;
-using FennoNia.Writelog;
-using FennoNia.SerialDevice;
-using FennoNia.Controls;
-using FennoNia.Views.Windows.Menu;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static FennoNia.MainWindowViewModel;
-using static FennoNia.SerialDevice.BatteryCommunicationClass;
 using System.IO.Ports;
 using System.Reflection.Metadata;
 using System.Diagnostics.Metrics;

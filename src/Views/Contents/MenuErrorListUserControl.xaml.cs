@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FennoNia.Controls;
-using FennoNia.Views.Windows.Menu;
-using static FennoNia.MainWindowViewModel;
 using FennoNia.Views.Contents;
 using FennoNia.Util;
 

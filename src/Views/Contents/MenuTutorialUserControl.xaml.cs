@@ -3,11 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.IO.Ports;
-using FennoNia.Writelog;
 using FennoNia.Util;
-using FennoNia.Views.Windows.Menu;
-using static FennoNia.MainWindowViewModel;
-using static FennoNia.SerialDevice.BatteryCommunicationClass;
 using FennoNia.Views.Contents;
 
 namespace FennoNia.Views.Contents

@@ -1,10 +1,8 @@
-using FennoNia.Views.Windows;
 using FennoNia.Util;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using static FennoNia.Util.DialogUtils;
 using static FennoNia.Util.UtilClass;
 
 namespace FennoNia.Views.Contents

@@ -1,5 +1,3 @@
-using FennoNia.Views.Pages;
-using FennoNia.Views.Windows;
 using Prism.Regions;
 using Prism.Unity;
 using System.Windows;
@@ -9,7 +7,6 @@ using System.Windows.Media.Animation;
 using Prism.Ioc;
 using FennoNia.Services;
 using Microsoft.Win32;
-using Prism.Events;
 
 namespace FennoNia.Views.Contents
 {
