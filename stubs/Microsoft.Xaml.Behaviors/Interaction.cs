@@ -61,9 +61,24 @@ namespace Microsoft.Xaml.Behaviors
 
         public FreezableCollection<InvokeCommandAction> Actions => (FreezableCollection<InvokeCommandAction>)GetValue(ActionsProperty);
 
-        /// <summary>Subscribes to the event named EventName on the element.</summary>
+        /// <summary>
+        /// Subscribes to the event named EventName on the element. A window is sized and activated
+        /// before it loads, so its other events are subscribed once it has loaded: none of its
+        /// commands runs before its Loaded command.
+        /// </summary>
         internal void Attach(DependencyObject associatedObject)
         {
+            if (EventName != "Loaded" && associatedObject is Window window && !window.IsLoaded)
+            {
+                RoutedEventHandler onLoaded = null;
+                onLoaded = (sender, e) =>
+                {
+                    window.Loaded -= onLoaded;
+                    Attach(window);
+                };
+                window.Loaded += onLoaded;
+                return;
+            }
             EventInfo eventInfo = associatedObject.GetType().GetEvent(EventName);
             MethodInfo handler = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
             eventInfo.AddEventHandler(associatedObject, Delegate.CreateDelegate(eventInfo.EventHandlerType, this, handler));
