@@ -35,6 +35,7 @@ namespace FennoNia
         {
             this.DispatcherUnhandledException += OnDispatcherUnhandledException;
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            TaskScheduler.UnobservedTaskException += OnTaskSchedulerUnobservedTaskException;
 
             //文化設定
             string cultureName = CultureInfo.CurrentCulture.Name;

@@ -440,6 +440,7 @@ namespace FennoNia.ViewModels
                 // the overlay.
                 var vlm = _app.GetViewModelAndWindow<SearchConnectWindowViewModel>(new SearchConnectWindowViewModel(), ref Window, "SearchConnectMain");
                 vlm.ExplainText = UtilClass.GetResourcesString("SearchConnectExplain");
+                vlm.CloseEvent += new SearchConnectWindowViewModel.CloseEventHandler(WalkThroughCloseEvent);
 
                 OverlayVisibility = Visibility.Visible;
                 _app.ShowDialogWindow(Window);
@@ -1005,20 +1006,20 @@ namespace FennoNia.ViewModels
                     break;
 
                 case WindowState.Maximized:
-                    //最大化ボタンを表示する
-                    _windowXaml.MaximizeWindowButton.Visibility = Visibility.Visible;
-
-                    //元に戻すボタンを非表示にする
-                    _windowXaml.RestoreWindowButton.Visibility = Visibility.Hidden;
-                    break;
-
-                //Normal
-                default:
                     //最大化ボタンを非表示にする
                     _windowXaml.MaximizeWindowButton.Visibility = Visibility.Hidden;
 
                     //元に戻すボタンを表示する
                     _windowXaml.RestoreWindowButton.Visibility = Visibility.Visible;
+                    break;
+
+                //Normal
+                default:
+                    //最大化ボタンを表示する
+                    _windowXaml.MaximizeWindowButton.Visibility = Visibility.Visible;
+
+                    //元に戻すボタンを非表示にする
+                    _windowXaml.RestoreWindowButton.Visibility = Visibility.Hidden;
                     break;
             }
         }
@@ -1687,6 +1688,10 @@ namespace FennoNia.ViewModels
                 }
                 SetEnableMenu();
             }
+
+            // 接続機器をコンテキストメニューのヘッダーに表示(XGTアダプタは"PDC"と表示する)
+            ContextConnectMenuHeaderTitle = UtilClass.SetConnectStatus(_singletonData.ConnectMachineTypeProperty, _singletonData.IsToolModelSeriesProperty,
+                _singletonData.OpModeTypeProperty, _singletonData.ToolModelNameProperty, _singletonData.BatteryModelNameProperty, _singletonData.AdapterModelNameProperty);
 
             loadingVm.IsCancel = false;
             _loadingXaml.Close();

@@ -1,4 +1,6 @@
+using Prism.Commands;
 using Prism.Mvvm;
+using System.Windows;
 
 namespace FennoNia.ViewModels
 {
@@ -7,6 +9,9 @@ namespace FennoNia.ViewModels
     /// </summary>
     public class SearchConnectWindowViewModel : BindableBase
     {
+        public event CloseEventHandler CloseEvent;
+        public delegate void CloseEventHandler(object sender);
+
         private string _ExplainText = "";
         public string ExplainText
         {
@@ -18,6 +23,25 @@ namespace FennoNia.ViewModels
             {
                 SetProperty(ref _ExplainText, value);
             }
+        }
+
+        public DelegateCommand<object> CloseCommand { private set; get; }
+
+        public SearchConnectWindowViewModel()
+        {
+            CloseCommand = new DelegateCommand<object>(ExecuteCloseCommand);
+        }
+
+        /// <summary>
+        /// x must be the dialog Window, and a null parameter does nothing. Not every opener
+        /// handles CloseEvent.
+        /// </summary>
+        private void ExecuteCloseCommand(object x)
+        {
+            if (x == null) return;
+            CloseEvent?.Invoke(this);
+            Window window = (Window)x;
+            SystemCommands.CloseWindow(window);
         }
     }
 }

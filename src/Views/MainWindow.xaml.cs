@@ -12,5 +12,15 @@ namespace FennoNia.Views
             // Creates the menu, tab and content controls declared in XAML.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// メニューボタン・接続ボタンのクリックで、そのコンテキストメニューを開く
+        /// </summary>
+        private void OpenContextMenu_Click(object sender, RoutedEventArgs e)
+        {
+            FrameworkElement button = (FrameworkElement)sender;
+            button.ContextMenu.PlacementTarget = button;
+            button.ContextMenu.IsOpen = true;
+        }
     }
 }
