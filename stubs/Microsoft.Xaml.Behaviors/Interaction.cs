@@ -62,23 +62,24 @@ namespace Microsoft.Xaml.Behaviors
         public FreezableCollection<InvokeCommandAction> Actions => (FreezableCollection<InvokeCommandAction>)GetValue(ActionsProperty);
 
         /// <summary>
-        /// Subscribes to the event named EventName on the element. A window is sized and activated
-        /// before it loads, so its other events are subscribed once it has loaded: none of its
-        /// commands runs before its Loaded command.
+        /// Subscribes to the event named EventName on the element. Other events than Loaded are
+        /// subscribed once the element has loaded: a window is sized and activated, and its
+        /// controls get their first values, before its Loaded command has run.
         /// </summary>
         internal void Attach(DependencyObject associatedObject)
         {
-            if (EventName != "Loaded" && associatedObject is Window window && !window.IsLoaded)
+            if (EventName != "Loaded" && associatedObject is FrameworkElement element && !element.IsLoaded)
             {
                 RoutedEventHandler onLoaded = null;
                 onLoaded = (sender, e) =>
                 {
-                    window.Loaded -= onLoaded;
-                    Attach(window);
+                    element.Loaded -= onLoaded;
+                    Attach(element);
                 };
-                window.Loaded += onLoaded;
+                element.Loaded += onLoaded;
                 return;
             }
+
             EventInfo eventInfo = associatedObject.GetType().GetEvent(EventName);
             MethodInfo handler = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
             eventInfo.AddEventHandler(associatedObject, Delegate.CreateDelegate(eventInfo.EventHandlerType, this, handler));
