@@ -131,6 +131,8 @@ namespace FennoNia.ViewModels.Contents
         public DelegateCommand<object> LoadedCommand { get; }
         // ヘルプボタン押下イベント
         public DelegateCommand<string> ShowHelpDialogCommand { get; }
+        // トリップクリアボタン押下イベント
+        public DelegateCommand<string> TrashCommand { get; }
 
         #endregion
 
@@ -138,6 +140,7 @@ namespace FennoNia.ViewModels.Contents
         {
             LoadedCommand = new DelegateCommand<object>(Loaded);
             ShowHelpDialogCommand = new DelegateCommand<string>(ExecuteShowHelpDialogCommand);
+            TrashCommand = new DelegateCommand<string>(ExecuteTrashCommand);
 
             // Resource strings are read once here and reused by every reset.
             defaultChar = UtilClass.GetResourcesString("HistoryDefaultText");
