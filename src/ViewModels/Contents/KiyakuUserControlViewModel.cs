@@ -160,6 +160,8 @@ namespace FennoNia.ViewModels.Contents
             _searchConnectXaml = (SearchConnectWindow)dialogWindow;
 
             dialogVm.ExplainText = UtilClass.GetResourcesString("SearchConnectExplain");
+            //接続説明を閉じたらメイン画面のオーバーレイ非表示
+            dialogVm.CloseEvent += new SearchConnectWindowViewModel.CloseEventHandler(WindowClass.GetMainViewModel().WalkThroughCloseEvent);
 
             //ダイアログを表示
             _app.ShowDialogWindow(dialogWindow);
