@@ -2236,7 +2236,7 @@ namespace FennoNia.ViewModels
         /// </summary>
         /// <param name="ownerName">所有者名</param>
         /// <returns>登録成功可否</returns>
-        private async Task<bool> WriteBatteryOwnerName(string ownerName)
+        public async Task<bool> WriteBatteryOwnerName(string ownerName)
         {
             // Order matters: the C-PIN is collated first, then the name is written, then read
             // back, so BatteryOwnerNameProperty holds what the battery now stores. Any failed step
@@ -2309,7 +2309,7 @@ namespace FennoNia.ViewModels
         /// </summary>
         /// <param name="pin">照合対象C-PIN</param>
         /// <returns>照合成功可否</returns>
-        private async Task<bool> CollateBatteryCPin(string pin)
+        public async Task<bool> CollateBatteryCPin(string pin)
         {
             List<byte> listData = new List<byte>();
             byte pinByte = 0;
@@ -2370,7 +2370,7 @@ namespace FennoNia.ViewModels
         /// </summary>
         /// <param name="pin">照合対象C-PIN</param>
         /// <returns>照合成功可否</returns>
-        private async Task<bool> CollateProductPin(string pin)
+        public async Task<bool> CollateProductPin(string pin)
         {
             List<byte> listData = new List<byte>();
             byte pinByte = 0;
@@ -2394,11 +2394,137 @@ namespace FennoNia.ViewModels
         }
 
         /// <summary>
+        /// 工具のPINを登録するメソッドです。
+        /// </summary>
+        /// <param name="pin">登録するPIN</param>
+        /// <returns>登録成功可否</returns>
+        public async Task<bool> WriteProductPin(string pin)
+        {
+            OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostProductPin));
+            return await PostPin(SendCommandClass.PostProductPin, pin);
+        }
+
+        /// <summary>
+        /// バッテリのC-PINを登録するメソッドです。
+        /// </summary>
+        /// <param name="pin">登録するPIN</param>
+        /// <returns>登録成功可否</returns>
+        public async Task<bool> WriteBatteryCPin(string pin)
+        {
+            OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostBatteryCPin));
+            return await PostPin(SendCommandClass.PostBatteryCPin, pin);
+        }
+
+        /// <summary>
+        /// PINを送信するメソッドです。
+        /// </summary>
+        /// <param name="baseCommand">送信コマンド</param>
+        /// <param name="pin">登録するPIN</param>
+        /// <returns>登録成功可否</returns>
+        private async Task<bool> PostPin(string baseCommand, string pin)
+        {
+            List<byte> listData = new List<byte>();
+            byte pinByte = 0;
+            // The same two bytes as the collate helpers send, high byte first, so the C-PIN read
+            // gives the PIN back: "1234" is 0x04D2, sent as 04 D2.
+            string pin16 = UtilClass.Convertx16toPin(pin);
+
+            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(0, 2)));
+            listData.Add(pinByte);
+
+            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(2, 2)));
+            listData.Add(pinByte);
+
+            (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(baseCommand, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
+            if (res.Item1 == Services.SerialPortService.CommandStatus.OK)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// バッテリのタイマー(残り時間)を登録するメソッドです。
+        /// </summary>
+        /// <param name="hours">残り時間(時間)。解除は0</param>
+        /// <returns>登録成功可否</returns>
+        public async Task<bool> WriteBatteryTimer(int hours)
+        {
+            List<byte> listData = new List<byte>();
+            // GetBatteryTimer takes the hours from the first two bytes of the data, high byte first:
+            // 48 hours is 0x0030, sent as 00 30.
+            string hours16 = UtilClass.Convertx16toNumber(hours.ToString(), 4);
+
+            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(hours16.Substring(0, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(hours16.Substring(2, 2))));
+
+            OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostBatteryTimer));
+            (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(SendCommandClass.PostBatteryTimer, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
+            if (res.Item1 == Services.SerialPortService.CommandStatus.OK)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// PINを登録する対象機器をアダプタに登録するメソッドです。
+        /// </summary>
+        /// <param name="isProduct">本体が対象か</param>
+        /// <param name="isBattery">バッテリが対象か</param>
+        /// <returns>登録成功可否</returns>
+        public async Task<bool> WriteSubjectMachine(bool isProduct, bool isBattery)
+        {
+            List<byte> listData = new List<byte>();
+            // The code GetConnectMachine decodes: "00", then 1 for the battery, then the tool digit of
+            // the connected machine for the product, e.g. "0012" for tool B and battery. That read
+            // reverses the two bytes, so they are sent as 12 00.
+            string machine = "00" + (isBattery ? "1" : "0") + (isProduct ? _singletonData.ConnectMachineProperty.Substring(3, 1) : "0");
+
+            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(machine.Substring(2, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(machine.Substring(0, 2))));
+
+            OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostSubjectMachine));
+            (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(SendCommandClass.PostSubjectMachine, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
+            if (res.Item1 == Services.SerialPortService.CommandStatus.OK)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// PINで使う機能をアダプタに登録するメソッドです。
+        /// </summary>
+        /// <param name="isVerification">確認機能を使うか</param>
+        /// <param name="isBatteryTimer">タイマー機能を使うか</param>
+        /// <returns>登録成功可否</returns>
+        public async Task<bool> WriteSubjectFunction(bool isVerification, bool isBatteryTimer)
+        {
+            List<byte> listData = new List<byte>();
+            // Laid out like the battery PIN flag: bit 6 verification (IsBatteryCpinFlag) and bit 5
+            // timer (IsBatteryTpinFlag), each 0 when the function is used, e.g. 0x20 for
+            // verification alone.
+            byte functionByte = 0;
+            if (!isVerification) functionByte |= 0x40;
+            if (!isBatteryTimer) functionByte |= 0x20;
+            listData.Add(functionByte);
+
+            OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostSubjectFunction));
+            (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(SendCommandClass.PostSubjectFunction, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
+            if (res.Item1 == Services.SerialPortService.CommandStatus.OK)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// 機器所有者名を登録するメソッドです。
         /// </summary>
         /// <param name="ownerName">所有者名</param>
         /// <returns>登録成功可否</returns>
-        private async Task<bool> WriteToolOwnerName(string ownerName)
+        public async Task<bool> WriteToolOwnerName(string ownerName)
         {
             // Same collate, write and read-back order as WriteBatteryOwnerName, using the tool
             // C-PIN.

@@ -1039,7 +1039,7 @@ namespace FennoNia.ViewModels.Contents
         /// <summary>
         /// 残り時間表示エリアのテキスト取得
         /// </summary>
-        private string GetRemainTimeText()
+        public static string GetRemainTimeText(string batteryTimerLock, string remainTime)
         {
             #region 残り時間表示エリアのテキスト取得
 
@@ -1054,11 +1054,11 @@ namespace FennoNia.ViewModels.Contents
             // テキストボックスの表示データ
             string remainTimeText = string.Empty;
 
-            if (string.IsNullOrEmpty(_batteryTimerLock) || string.IsNullOrEmpty(_remainTime))
+            if (string.IsNullOrEmpty(batteryTimerLock) || string.IsNullOrEmpty(remainTime))
             {
                 return message;
             }
-            else if (_batteryTimerLock.Equals("20") && _remainTime.Replace("0", "").Length.Equals(0))
+            else if (batteryTimerLock.Equals("20") && remainTime.Replace("0", "").Length.Equals(0))
             {
                 /*
                  * ロック中＋残り時間全部0の場合
@@ -1070,7 +1070,7 @@ namespace FennoNia.ViewModels.Contents
             }
             else
             {
-                if (int.TryParse(_remainTime, out batteryTimer))
+                if (int.TryParse(remainTime, out batteryTimer))
                 {
                     if (batteryTimer > 0)
                     {
@@ -1080,7 +1080,7 @@ namespace FennoNia.ViewModels.Contents
                         message = batteryTimer.ToString() + UtilClass.GetResourcesString("BatteryTimerHours");
 
                         // ロック中かつ240時間を超える場合は、解除予定日時を追記
-                        if (_singletonData.BatteryTimerLockPropertyProperty.Equals("20") && batteryTimer > 240)
+                        if (SingletonDataModel.Instance.BatteryTimerLockPropertyProperty.Equals("20") && batteryTimer > 240)
                         {
                             message = message + "(" + UtilClass.FormatDate(limitDate) + ")";
                         }
