@@ -1,8 +1,10 @@
 using FennoNia.Models;
 using FennoNia.ViewModels;
 using FennoNia.Views;
+using System;
 using System.IO.Ports;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace FennoNia.Util
@@ -302,6 +304,97 @@ namespace FennoNia.Util
             // progress.
             WindowClass.SetReloadButtonIsEnabled(true);
             NeedNavigateChange = true;
+        }
+
+        /// <summary>
+        /// ダイアログを表示し、閉じられるまで待ちます。
+        /// The dialogs raise their OK or cancel event before they close, and a dialog may hide and
+        /// show itself again while it asks for a PIN, so its result is read once it has closed.
+        /// </summary>
+        /// <param name="window">ダイアログ</param>
+        /// <param name="isDialogOk">イベントで記録した結果(OKで閉じた場合true)</param>
+        /// <returns>OKで閉じた場合true。キャンセル時はオーバーレイを解除する</returns>
+        public static async Task<bool> ShowDialogAsync(Window window, Func<bool> isDialogOk)
+        {
+            App _app = Application.Current as App;
+            TaskCompletionSource<bool> closed = new TaskCompletionSource<bool>();
+            window.Closed += (sender, e) => closed.SetResult(isDialogOk());
+
+            //メインの画面をオーバーレイ表示
+            SetMainOverlayVisibility(true);
+            _app.ShowDialogWindow(window);
+
+            bool isOk = await closed.Task;
+            if (!isOk)
+            {
+                SetMainOverlayVisibility(false);
+            }
+            return isOk;
+        }
+
+        /// <summary>
+        /// 進捗ダイアログを表示して機器に書き込み、読み直した値を確認して結果を表示します。
+        /// </summary>
+        /// <param name="write">書き込み処理</param>
+        /// <param name="isWritten">読み直した値が書き込んだ値と一致するか</param>
+        /// <param name="afterReadBack">読み直した後、結果を表示する前の画面更新</param>
+        public static async Task WriteAndShowResultAsync(Func<Task<bool>> write, Func<bool> isWritten, Action afterReadBack)
+        {
+            Window window = null;
+            App _app = Application.Current as App;
+            ProgressbarDialogWindowViewModel progressVm = _app.GetViewModelAndWindow<ProgressbarDialogWindowViewModel>(new ProgressbarDialogWindowViewModel(), ref window, "StatusMain");
+            ProgressbarDialogWindow progressXaml = (ProgressbarDialogWindow)window;
+            // 書き込み中は閉じられないようにする
+            progressXaml.DialogCloseButton.Visibility = Visibility.Hidden;
+            progressVm.TitleText = UtilClass.GetResourcesString("StatusDialog001Title");
+            progressVm.ExplainText = UtilClass.GetResourcesString("StatusDialog001Explain");
+            SetMainOverlayVisibility(true);
+            _app.ShowWindow(window);
+
+            progressVm.ProgressValue += 30;
+            bool isWrite = await write();
+
+            // 書き込んだ値を読み直す
+            progressVm.ProgressValue += 30;
+            bool isReGetData = isWrite && await GetMainViewModel().ReGetDataAsync();
+
+            progressVm.ProgressValue = 100;
+            progressXaml.Close();
+            afterReadBack();
+
+            if (isReGetData && isWritten())
+            {
+                ShowAlertDialog(UtilClass.GetResourcesString("CommonComplete"), UtilClass.GetResourcesString("AlertDialog008Explain"));
+            }
+            else
+            {
+                ShowAlertDialog(string.Empty, UtilClass.GetResourcesString("AlertDialog004Explain"));
+            }
+        }
+
+        /// <summary>
+        /// アラートダイアログを表示します。閉じるとオーバーレイを解除します。
+        /// </summary>
+        public static void ShowAlertDialog(string titleText, string explainText)
+        {
+            Window window = null;
+            App _app = Application.Current as App;
+            AlertDialogWindowViewModel alertVm = _app.GetViewModelAndWindow<AlertDialogWindowViewModel>(new AlertDialogWindowViewModel(), ref window, "AlertDialogMain");
+            alertVm.TitleText = titleText;
+            alertVm.ExplainText = explainText;
+            alertVm.CancelEvent += new AlertDialogWindowViewModel.CancelEventHandler(AlertCancelEvent);
+
+            //メインの画面をオーバーレイ表示
+            SetMainOverlayVisibility(true);
+            _app.ShowDialogWindow(window);
+        }
+
+        /// <summary>
+        /// アラートダイアログが閉じられたらオーバーレイ非表示
+        /// </summary>
+        private static void AlertCancelEvent(object sender)
+        {
+            SetMainOverlayVisibility(false);
         }
     }
 }

@@ -3368,7 +3368,7 @@ namespace FennoNia.ViewModels
         /// </summary>
         /// <param name="opMode">OPモード</param>
         /// <returns>登録成功可否</returns>
-        private async Task<bool> WriteOpMode(OpModeType opMode)
+        public async Task<bool> WriteOpMode(OpModeType opMode)
         {
             List<byte> listData = new List<byte>();
             byte modeByte = 0;

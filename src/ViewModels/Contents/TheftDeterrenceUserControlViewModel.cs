@@ -1,6 +1,5 @@
 using FennoNia.Models;
 using FennoNia.Util;
-using FennoNia.Views;
 using FennoNia.Views.Contents;
 using Prism.Commands;
 using Prism.Mvvm;
@@ -253,13 +252,13 @@ namespace FennoNia.ViewModels.Contents
             MainWindowViewModel mainVm = WindowClass.GetMainViewModel();
 
             // 対象機器と機能をアダプタに登録し、対象機器ごとに照合してからPINを書き込む
-            await WriteAndCheck(async () =>
+            await WindowClass.WriteAndShowResultAsync(async () =>
                 await mainVm.WriteSubjectMachine(isProduct, isBattery)
                 && await mainVm.WriteSubjectFunction(pinSettingVm.UseFunctionVerificationIsChecked, pinSettingVm.UseFunctionBatteryTimerIsChecked)
                 && (!isProduct || (await mainVm.CollateProductPin(_singletonData.ToolCPinVaueProperty) && await mainVm.WriteProductPin(pin)))
                 && (!isBattery || (await mainVm.CollateBatteryCPin(_singletonData.BatteryCPinVaueProperty) && await mainVm.WriteBatteryCPin(pin))),
                 () => (!isProduct || _singletonData.ToolCPinVaueProperty.Equals(pin))
-                && (!isBattery || _singletonData.BatteryCPinVaueProperty.Equals(pin)));
+                && (!isBattery || _singletonData.BatteryCPinVaueProperty.Equals(pin)), SetDisplay);
         }
 
         /// <summary>
@@ -284,9 +283,9 @@ namespace FennoNia.ViewModels.Contents
             if (timerVm.TimerCancelChecked) newHours = 0;
             MainWindowViewModel mainVm = WindowClass.GetMainViewModel();
 
-            await WriteAndCheck(async () =>
+            await WindowClass.WriteAndShowResultAsync(async () =>
                 await mainVm.CollateBatteryCPin(_singletonData.BatteryCPinVaueProperty) && await mainVm.WriteBatteryTimer(newHours),
-                () => _singletonData.BatteryTimerValueProperty.Equals(newHours.ToString()));
+                () => _singletonData.BatteryTimerValueProperty.Equals(newHours.ToString()), SetDisplay);
         }
 
         /// <summary>
@@ -303,11 +302,11 @@ namespace FennoNia.ViewModels.Contents
             bool isBattery = IsBatteryOwnerNameRegistrable();
             MainWindowViewModel mainVm = WindowClass.GetMainViewModel();
 
-            await WriteAndCheck(async () =>
+            await WindowClass.WriteAndShowResultAsync(async () =>
                 (!isProduct || await mainVm.WriteToolOwnerName(ownerName))
                 && (!isBattery || await mainVm.WriteBatteryOwnerName(ownerName)),
                 () => (!isProduct || _singletonData.ToolOwnerNameProperty.Equals(writtenName))
-                && (!isBattery || _singletonData.BatteryOwnerNameProperty.Equals(writtenName)));
+                && (!isBattery || _singletonData.BatteryOwnerNameProperty.Equals(writtenName)), SetDisplay);
         }
 
         /// <summary>
@@ -320,7 +319,7 @@ namespace FennoNia.ViewModels.Contents
             // ロック中かどうか(TheftDeterrencePinSettingWindowViewModel.ExecuteOkCommandと同じ判定)
             if (_appSaveData.PinSetFaildCountProperty >= 4 && _appSaveData.PinSetUnlockDateProperty >= UtilClass.GetNowDateTime())
             {
-                ShowAlertDialog(UtilClass.GetResourcesString("PinInputEntryLocked"), UtilClass.GetResourcesString("PinInputEntryLockedExplain"));
+                WindowClass.ShowAlertDialog(UtilClass.GetResourcesString("PinInputEntryLocked"), UtilClass.GetResourcesString("PinInputEntryLockedExplain"));
                 return false;
             }
 
@@ -353,88 +352,13 @@ namespace FennoNia.ViewModels.Contents
 
         /// <summary>
         /// ダイアログを表示し、閉じられるまで待ちます。
-        /// The dialogs raise their events before they close, and the PIN setting dialog may hide
-        /// and show itself again while it asks for a PIN, so the result is read once it has closed.
         /// </summary>
         /// <param name="window">ダイアログ</param>
         /// <returns>OKで閉じた場合true</returns>
-        private async Task<bool> ShowDialogAsync(Window window)
+        private Task<bool> ShowDialogAsync(Window window)
         {
             _isDialogOk = false;
-            TaskCompletionSource<bool> closed = new TaskCompletionSource<bool>();
-            window.Closed += (sender, e) => closed.SetResult(_isDialogOk);
-
-            //メインの画面をオーバーレイ表示
-            WindowClass.SetMainOverlayVisibility(true);
-            _app.ShowDialogWindow(window);
-
-            bool isOk = await closed.Task;
-            if (!isOk)
-            {
-                WindowClass.SetMainOverlayVisibility(false);
-            }
-            return isOk;
-        }
-
-        /// <summary>
-        /// 進捗ダイアログを表示して書き込み、読み直した値を確認して結果を表示します。
-        /// </summary>
-        /// <param name="write">書き込み処理</param>
-        /// <param name="isWritten">読み直した値が書き込んだ値と一致するか</param>
-        private async Task WriteAndCheck(Func<Task<bool>> write, Func<bool> isWritten)
-        {
-            Window window = null;
-            ProgressbarDialogWindowViewModel progressVm = _app.GetViewModelAndWindow(new ProgressbarDialogWindowViewModel(), ref window, "StatusMain");
-            ProgressbarDialogWindow progressXaml = (ProgressbarDialogWindow)window;
-            progressXaml.DialogCloseButton.Visibility = Visibility.Hidden;
-            progressVm.TitleText = UtilClass.GetResourcesString("StatusDialog001Title");
-            progressVm.ExplainText = UtilClass.GetResourcesString("StatusDialog001Explain");
-            WindowClass.SetMainOverlayVisibility(true);
-            _app.ShowWindow(progressXaml);
-
-            progressVm.ProgressValue += 30;
-            bool isWrite = await write();
-
-            // 書き込んだ値を読み直す
-            progressVm.ProgressValue += 30;
-            bool isReGetData = isWrite && await WindowClass.GetMainViewModel().ReGetDataAsync();
-
-            progressVm.ProgressValue = 100;
-            progressXaml.Close();
-            SetDisplay();
-
-            if (isReGetData && isWritten())
-            {
-                ShowAlertDialog(UtilClass.GetResourcesString("CommonComplete"), UtilClass.GetResourcesString("AlertDialog008Explain"));
-            }
-            else
-            {
-                ShowAlertDialog(string.Empty, UtilClass.GetResourcesString("AlertDialog004Explain"));
-            }
-        }
-
-        /// <summary>
-        /// アラートダイアログを表示します。
-        /// </summary>
-        private void ShowAlertDialog(string titleText, string explainText)
-        {
-            Window window = null;
-            AlertDialogWindowViewModel alertVm = _app.GetViewModelAndWindow(new AlertDialogWindowViewModel(), ref window, "AlertDialogMain");
-            alertVm.TitleText = titleText;
-            alertVm.ExplainText = explainText;
-            alertVm.CancelEvent += new AlertDialogWindowViewModel.CancelEventHandler(AlertCancelEvent);
-
-            //メインの画面をオーバーレイ表示
-            WindowClass.SetMainOverlayVisibility(true);
-            _app.ShowDialogWindow(window);
-        }
-
-        /// <summary>
-        /// アラートダイアログが閉じられたらオーバーレイ非表示
-        /// </summary>
-        public void AlertCancelEvent(object sender)
-        {
-            WindowClass.SetMainOverlayVisibility(false);
+            return WindowClass.ShowDialogAsync(window, () => _isDialogOk);
         }
 
         /// <summary>
