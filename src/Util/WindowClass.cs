@@ -366,7 +366,8 @@ namespace FennoNia.Util
             {
                 ShowAlertDialog(UtilClass.GetResourcesString("CommonComplete"), UtilClass.GetResourcesString("AlertDialog008Explain"));
             }
-            else
+            // エラーコードがある場合は、機器のエラーダイアログが表示中なので結果とする
+            else if (GetMainViewModel().ErrorCode.Equals(string.Empty))
             {
                 ShowAlertDialog(string.Empty, UtilClass.GetResourcesString("AlertDialog004Explain"));
             }
