@@ -3360,6 +3360,10 @@ namespace FennoNia.ViewModels
             // The image is chosen after all reads, as in GetInitDataAsync.
             ImageSource = UtilClass.GetMachineImageFileByConnectMachine(_singletonData.ConnectMachineTypeProperty, _singletonData.ToolModelNameProperty);
 
+            // 接続機器をコンテキストメニューのヘッダーに表示(XGTアダプタは"PDC"と表示する)
+            ContextConnectMenuHeaderTitle = UtilClass.SetConnectStatus(_singletonData.ConnectMachineTypeProperty, _singletonData.IsToolModelSeriesProperty,
+                _singletonData.OpModeTypeProperty, _singletonData.ToolModelNameProperty, _singletonData.BatteryModelNameProperty, _singletonData.AdapterModelNameProperty);
+
             return true;
         }
 

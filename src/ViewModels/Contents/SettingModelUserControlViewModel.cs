@@ -137,14 +137,19 @@ namespace FennoNia.ViewModels.Contents
 
             // 機器がある場合だけ設定できる。バッテリのPINとタイマーは連動モードでのみ読み込まれる
             bool isBattery = _singletonData.OpModeTypeProperty == OpModeType.Interlocking
-                && _singletonData.ConnectMachineTypeProperty is ConnectMachineType.ToolA_Adapter_Battery or ConnectMachineType.ToolB_Adapter_Battery or ConnectMachineType.Adapter_Battery;
-            ToolPinIsEnabled = _singletonData.ConnectMachineTypeProperty is ConnectMachineType.ToolA_Adapter_Battery or ConnectMachineType.ToolB_Adapter_Battery
-                or ConnectMachineType.ToolA_Adapter or ConnectMachineType.ToolB_Adapter;
+                && (_singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.Adapter_Battery);
+            ToolPinIsEnabled = _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter;
             BatteryPinIsEnabled = isBattery;
             BatteryTimerIsEnabled = isBattery && !_singletonData.IsXgtAdaptorProperty;
 
             MainWindowViewModel mainVm = WindowClass.GetMainViewModel();
-            if (_singletonData.OpModeTypeProperty is OpModeType.SingleNoParameters or OpModeType.SingleParameters)
+            if (_singletonData.OpModeTypeProperty == OpModeType.SingleNoParameters
+                || _singletonData.OpModeTypeProperty == OpModeType.SingleParameters)
             {
                 mainVm.ShowSingleModeInfoCommand.Execute(null);
             }

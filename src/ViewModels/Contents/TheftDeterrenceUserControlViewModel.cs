@@ -223,8 +223,8 @@ namespace FennoNia.ViewModels.Contents
             BatteryTimerIsEnabled = IsBatteryConnected() && !_singletonData.IsXgtAdaptorProperty && UtilClass.IsBatteryTpinFlag(_singletonData.BatteryPinFlagProperty);
             OwnerNameIsEnabled = IsProductPinRegistered() || IsBatteryOwnerNameRegistrable();
 
-            // バッテリがあればバッテリの所有者名を表示
-            string ownerName = IsBatteryConnected() ? _singletonData.BatteryOwnerNameProperty : _singletonData.ToolOwnerNameProperty;
+            // バッテリに登録できればバッテリの所有者名、それ以外は本体の所有者名を表示
+            string ownerName = IsBatteryOwnerNameRegistrable() ? _singletonData.BatteryOwnerNameProperty : _singletonData.ToolOwnerNameProperty;
             _ucXaml.OwnerNameTextBox.Text = string.IsNullOrEmpty(ownerName) ? UtilClass.GetResourcesString("OwnerNameNoSetting") : ownerName;
         }
 
@@ -382,8 +382,10 @@ namespace FennoNia.ViewModels.Contents
         /// </summary>
         private bool IsProductConnected()
         {
-            return _singletonData.ConnectMachineTypeProperty is ConnectMachineType.ToolA_Adapter_Battery or ConnectMachineType.ToolB_Adapter_Battery
-                or ConnectMachineType.ToolA_Adapter or ConnectMachineType.ToolB_Adapter;
+            return _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter;
         }
 
         /// <summary>
@@ -391,8 +393,9 @@ namespace FennoNia.ViewModels.Contents
         /// </summary>
         private bool IsBatteryConnected()
         {
-            return _singletonData.ConnectMachineTypeProperty is ConnectMachineType.ToolA_Adapter_Battery or ConnectMachineType.ToolB_Adapter_Battery
-                or ConnectMachineType.Adapter_Battery;
+            return _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolA_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.ToolB_Adapter_Battery
+                || _singletonData.ConnectMachineTypeProperty == ConnectMachineType.Adapter_Battery;
         }
 
         /// <summary>
