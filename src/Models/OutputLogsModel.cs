@@ -34,31 +34,49 @@ public static class OutputLogsModel
     /// </summary>
     private static readonly object _lock = new object();
 
+    /// <summary>
+    /// デバッグログを出力します。
+    /// </summary>
     public static void DebugLog(string message)
     {
         WriteLog("DEBUG", message);
     }
 
+    /// <summary>
+    /// エラーログを出力します。
+    /// </summary>
     public static void ErrorLog(string message)
     {
         WriteLog("ERROR", message);
     }
 
+    /// <summary>
+    /// 致命的エラーのログを出力します。
+    /// </summary>
     public static void FatalLog(string message)
     {
         WriteLog("FATAL", message);
     }
 
+    /// <summary>
+    /// 例外の内容をログに出力します。
+    /// </summary>
     public static void ExceptionLog(Exception exception)
     {
         WriteLog("EXCEPTION", exception == null ? "(null)" : exception.ToString());
     }
 
+    /// <summary>
+    /// バイト数をログに出力します。
+    /// </summary>
     public static void ByteLog(int byteCount)
     {
         WriteLog("BYTE", byteCount + " byte");
     }
 
+    /// <summary>
+    /// 送受信ログを種別付きで出力します。
+    /// </summary>
     public static void SendReceiveWriteLog(SendReceiveStatusType status, string message)
     {
         WriteLog(status.ToString(), message);

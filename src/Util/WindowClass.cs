@@ -308,8 +308,8 @@ namespace FennoNia.Util
 
         /// <summary>
         /// ダイアログを表示し、閉じられるまで待ちます。
-        /// The dialogs raise their OK or cancel event before they close, and a dialog may hide and
-        /// show itself again while it asks for a PIN, so its result is read once it has closed.
+        /// ダイアログは閉じる前にOK・キャンセルのイベントを発生させ、PIN入力の間は自身を隠して再表示することがあるため、
+        /// 結果は閉じた後に読み取ります。
         /// </summary>
         /// <param name="window">ダイアログ</param>
         /// <param name="isDialogOk">イベントで記録した結果(OKで閉じた場合true)</param>

@@ -5,7 +5,7 @@ namespace FennoNia.ViewModels
 {
     /// <summary>
     /// 管理者設定通知ダイアログのバインディングモデルクラスです。
-    /// The handlers of both events close the dialog.
+    /// どちらのイベントも、ハンドラ側でダイアログを閉じます。
     /// </summary>
     public class ForAdminSettingDialogWindowViewModel : BindableBase
     {

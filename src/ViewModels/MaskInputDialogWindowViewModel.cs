@@ -5,7 +5,7 @@ namespace FennoNia.ViewModels
 {
     /// <summary>
     /// 管理者画面のマスク入力ダイアログのバインディングモデルクラスです。
-    /// The handlers of both events close the dialog.
+    /// どちらのイベントも、ハンドラ側でダイアログを閉じます。
     /// </summary>
     public class MaskInputDialogWindowViewModel : BindableBase
     {

@@ -33,13 +33,13 @@ namespace FennoNia.ViewModels
         }
 
         /// <summary>
-        /// x must be the dialog Window, and a null parameter does nothing. Not every opener
-        /// handles CloseEvent.
+        /// x must be the dialog Window, and a null parameter does nothing. The event is raised
+        /// before the window closes, and every opener attaches a handler first.
         /// </summary>
         private void ExecuteCloseCommand(object x)
         {
             if (x == null) return;
-            CloseEvent?.Invoke(this);
+            CloseEvent(this);
             Window window = (Window)x;
             SystemCommands.CloseWindow(window);
         }

@@ -23,17 +23,22 @@ namespace FennoNia.Tests
             Assert.Equal(answer, AuthModel.GetAuthCode(quiz));
         }
 
+        /// <summary>
+        /// Two different values in turn, so that a user.config left by an earlier run cannot pass it.
+        /// </summary>
         [Fact]
         public void PinLockoutIsReadBackAfterReload()
         {
-            var unlockDate = new DateTime(2031, 2, 3, 4, 5, 6);
-            AppSaveDataModel.Instance.PinSetFaildCountProperty = 4;
-            AppSaveDataModel.Instance.PinSetUnlockDateProperty = unlockDate;
+            foreach (var (count, unlockDate) in new[] { (4, new DateTime(2031, 2, 3, 4, 5, 6)), (1, new DateTime(2032, 7, 8, 9, 10, 11)) })
+            {
+                AppSaveDataModel.Instance.PinSetFaildCountProperty = count;
+                AppSaveDataModel.Instance.PinSetUnlockDateProperty = unlockDate;
 
-            AppSaveData.Default.Reload();
+                AppSaveData.Default.Reload();
 
-            Assert.Equal(4, AppSaveDataModel.Instance.PinSetFaildCountProperty);
-            Assert.Equal(unlockDate, AppSaveDataModel.Instance.PinSetUnlockDateProperty);
+                Assert.Equal(count, AppSaveDataModel.Instance.PinSetFaildCountProperty);
+                Assert.Equal(unlockDate, AppSaveDataModel.Instance.PinSetUnlockDateProperty);
+            }
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace FennoNia.Views.Contents
     public partial class MenuErrorListUserControl : UserControl
     {
         /// <summary>
-        /// The layout is an empty Grid. This constructor only loads it.
+        /// This constructor only loads the layout.
         /// </summary>
         public MenuErrorListUserControl()
         {

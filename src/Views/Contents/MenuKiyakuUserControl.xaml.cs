@@ -7,7 +7,7 @@ namespace FennoNia.Views.Contents
     public partial class MenuKiyakuUserControl : UserControl
     {
         /// <summary>
-        /// The layout is an empty Grid. This constructor only loads it.
+        /// This constructor only loads the layout.
         /// </summary>
         public MenuKiyakuUserControl()
         {

@@ -11,8 +11,7 @@ namespace FennoNia.Views.Contents
     public partial class MenuVersionUserControl : UserControl
     {
         /// <summary>
-        /// The layout is an empty Grid. This constructor only loads it, and nothing here sets
-        /// version text.
+        /// This constructor only loads the layout; the version text comes from the view model.
         /// </summary>
         public MenuVersionUserControl()
         {
