@@ -275,6 +275,7 @@ namespace FennoNia.Services
             {
                 serialPort.Write(bytes, 0, bytes.Length);
                 OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.SendSuccess, string.Empty);
+                return true;
             }
             else
             {
@@ -331,12 +332,14 @@ namespace FennoNia.Services
 
                     }
 
-                    string sendData = Encoding.ASCII.GetString(rawdataBytes.ToArray());
+                    // Latin1 maps each byte to one character and back, so bytes at or above 0x80
+                    // are sent as they are.
+                    string sendData = Encoding.Latin1.GetString(rawdataBytes.ToArray());
                     text = text.Replace(rawVal, sendData);
                 }
             }
 
-            return Send(UtilClass.EncodeStringToBytes(text + "\r\n"));
+            return Send(Encoding.Latin1.GetBytes(text + "\r\n"));
         }
 
         /// <summary>
