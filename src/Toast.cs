@@ -142,7 +142,6 @@ namespace FennoNia
         {
             Popup.IsOpen = false;
             _timer.Stop();
-            _popup = null;
             _timer = null;
         }
     }
