@@ -159,9 +159,8 @@ namespace FennoNia.ViewModels
             // resource string is stripped here as from the current PIN.
             _windowXaml.NewPasswordBoxPin.Password = NewPin.Replace(UtilClass.GetResourcesString("HistoryDefaultText") , string.Empty);
 
-            // At load, OK is disabled only when both boxes are empty. A single non-empty PIN of
-            // any length enables it until the first text change applies the four-character rule.
-            if (_windowXaml.NowPasswordBoxPin.Password.Equals(string.Empty) && _windowXaml.NewPasswordBoxPin.Password.Equals(string.Empty))
+            // At load, OK follows the same rule as a text change: both PINs must be four characters.
+            if (_windowXaml.NowPasswordBoxPin.Password.Length != 4 || _windowXaml.NewPasswordBoxPin.Password.Length != 4)
             {
                 _windowXaml.OKButton.IsEnabled = false;
             }

@@ -239,7 +239,6 @@ namespace FennoNia.ViewModels
                 //-------------------------------
                 alertDialogWindowViewModel.TitleText = UtilClass.GetResourcesString("PinInputEntryLocked");
                 alertDialogWindowViewModel.ExplainText = UtilClass.GetResourcesString("PinInputEntryLockedExplain");
-                alertDialogWindowViewModel.CancelEvent += this.AlertCancelEvent;
 
                 // The alert is shown with this input window as its owner. The input window is
                 // closed only afterwards.
@@ -270,6 +269,7 @@ namespace FennoNia.ViewModels
                 {
                     SubTitle = UtilClass.GetResourcesString("PinInputBattery");
                     w.PasswordBoxPin.Password = string.Empty;
+                    w.VisiblePasswordBoxPin.Text = string.Empty;
                     ErrorText = string.Empty;
                 }
                 else
@@ -385,9 +385,10 @@ namespace FennoNia.ViewModels
                         {
                             return false;
                         }
-                        // A tool match upgrades T_PIN or an existing combined status to
-                        // C_PIN_Tool_Battery, and moves None to C_PIN_Tool.
+                        // A tool match upgrades T_PIN, C_PIN_Battery or an existing combined status
+                        // to C_PIN_Tool_Battery, and moves None to C_PIN_Tool.
                         if (_singletonData.CollationStatus == SingletonDataModel.CollationStatusType.C_PIN_Tool_Battery ||
+                            _singletonData.CollationStatus == SingletonDataModel.CollationStatusType.C_PIN_Battery ||
                             _singletonData.CollationStatus == SingletonDataModel.CollationStatusType.T_PIN)
                         {
                             _singletonData.CollationStatus = SingletonDataModel.CollationStatusType.C_PIN_Tool_Battery;
