@@ -316,6 +316,10 @@ namespace FennoNia.ViewModels
                 this.TimeTextBoxText = "";
 
                 this.EndDayAreaDateVisibility = "Hidden";
+
+                //残り時間と会体の終了日時領宇治を設定
+                this.UpdatedRemainTimeValue = UtilClass.GetResourcesString("BatteryTimerNoTimerSetting");
+                this.BatteryTimerHoursAndDateText = GetLimitDateText(this.UpdatedRemainTimeValue);
             }
 
             // 日付のピッカーの開始日に本日の日時を指定
