@@ -56,10 +56,10 @@ namespace FennoNia.Views.Contents
         private void BatteryMemoTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             //エンコードできない文字列を取得
-            List<string> ErrorList = UtilClass.GetUnEncodableStrList(BatteryMemoTextBox.Text);
+            List<string> ErrorList = UtilClass.GetUnEncodableStrList(BatteryMemoTextBox.Text + e.Text);
 
-            // PreviewTextInput fires before the typed text is inserted, so this checks only the
-            // characters already in the box, not the new input.
+            // PreviewTextInput fires before the typed text is inserted, so the typed text is
+            // checked together with the characters already in the box.
             if ( ErrorList.Count > 0 )
             {
                 // Drops the typed input, then rewrites the existing text with the unencodable
@@ -75,10 +75,10 @@ namespace FennoNia.Views.Contents
         private void ProductMemoTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             //エンコードできない文字列を取得
-            List<string> ErrorList = UtilClass.GetUnEncodableStrList(ProductMemoTextBox.Text);
+            List<string> ErrorList = UtilClass.GetUnEncodableStrList(ProductMemoTextBox.Text + e.Text);
 
-            // Same rule as the battery memo: the check sees the text before the new input is
-            // inserted.
+            // Same rule as the battery memo: the check sees the text in the box and the new
+            // input.
             if ( ErrorList.Count > 0 )
             {
                 // Drops the typed input, then rewrites the existing text with the unencodable

@@ -30,13 +30,13 @@ namespace FennoNia.Views.Contents
         }
 
         /// <summary>
-        /// The check runs on the text already in the box, before the new input lands; any
-        /// unencodable characters found there are replaced instead.
+        /// The check runs on the text already in the box and the new input, before that input
+        /// lands; unencodable input is dropped and any unencodable characters in the box removed.
         /// </summary>
         private void BatteryMemoTextBox_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             //受け取れない文字を取得
-            var list = GetUnEncodableStrList(BatteryMemoTextBox.Text);
+            var list = GetUnEncodableStrList(BatteryMemoTextBox.Text + e.Text);
             if (list.Count > 0)
             {
                 // Marking the event handled drops the pending input, so only the rewritten text
@@ -48,7 +48,7 @@ namespace FennoNia.Views.Contents
         private void ProductMemoTextBox_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             //受け取れない文字を取得
-            var list = GetUnEncodableStrList(ProductMemoTextBox.Text);
+            var list = GetUnEncodableStrList(ProductMemoTextBox.Text + e.Text);
             if (list.Count > 0)
             {
                 e.Handled = true;

@@ -31,7 +31,7 @@ namespace FennoNia.Views.Contents
         private void OwnerNameTextBox_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             //受け取れない文字を取得
-            var list = GetUnEncodableStrList(OwnerNameTextBox.Text);
+            var list = GetUnEncodableStrList(OwnerNameTextBox.Text + e.Text);
             if (list.Count > 0)
             {
                 // Drops the typed input; the box keeps only the rewritten text.
