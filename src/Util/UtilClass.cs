@@ -309,9 +309,9 @@ namespace FennoNia.Util
             switch (type)
             {
                 case NewlineCharacterType.CrlfToLf:
-                    // CRLF pairs collapse to LF first, then any remaining lone CR is expanded to
-                    // CRLF. Example: "a\r\nb\rc" gives "a\nb\r\nc".
-                    dstText = dstText.Replace("\r\n", "\n").Replace("\r", "\r\n");
+                    // CRLF pairs collapse to LF first, then any remaining lone CR becomes LF.
+                    // Example: "a\r\nb\rc" gives "a\nb\nc".
+                    dstText = dstText.Replace("\r\n", "\n").Replace("\r", "\n");
                     break;
 
                 case NewlineCharacterType.LfToCrlf:
@@ -640,7 +640,7 @@ namespace FennoNia.Util
 
             var uri = new Uri(DefineClass.KiyakuUrl_En);
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             progressbarVm.ProgressValue += 30;
 
@@ -652,10 +652,11 @@ namespace FennoNia.Util
             }
             catch (Exception)
             {
-                // On failure the dialog stays up a further 10 s before closing, then the exception
-                // goes to the caller.
+                // On failure the dialog stays up a further 10 s before closing and the overlay is
+                // cleared, then the exception goes to the caller.
                 await Task.Delay(10000);
                 progressDialogXaml.Close();
+                WindowClass.SetMainOverlayVisibility(false);
                 throw;
             }
 
