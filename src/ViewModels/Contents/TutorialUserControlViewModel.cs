@@ -285,7 +285,7 @@ namespace FennoNia.ViewModels.Contents
                     break;
                 case WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku:
                     // チュートリアルページ更新
-                    windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku;
+                    windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.Admin;
                     break;
 
             }
@@ -323,7 +323,7 @@ namespace FennoNia.ViewModels.Contents
                     windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.Tutorial3;
                     break;
                 case WalkThroughWindowViewModel.WalkThroughPageType.Tutorial3:
-                    if (_appSaveData.IsSkipTutorialProperty == false || _appSaveData.IsSkipTutorialProperty == false)
+                    if (_appSaveData.IsSkipTutorialProperty == false || _appSaveData.IsSkipRiyokiyakuProperty == false)
                     {
                         // チュートリアルページ更新
                         windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku;
