@@ -1712,7 +1712,7 @@ namespace FennoNia.ViewModels.Contents
                 string[] target = UtilClass.GetSplitOption(responseValue, true);
 
                 if (target == null || target.Length < 5)
-                    return 0;
+                    return -1;
 
                 int cellTemperature1 = UtilClass.Convert10xTo16x(target[1] + target[2]);
 
@@ -1753,7 +1753,7 @@ namespace FennoNia.ViewModels.Contents
                 string[] target = UtilClass.GetSplitOption(responseValue, true);
 
                 if (target == null || target.Length < 5)
-                    return 0;
+                    return -1;
 
                 int cellTemperature2 = UtilClass.Convert10xTo16x(target[1] + target[2]);
 
@@ -2046,6 +2046,10 @@ namespace FennoNia.ViewModels.Contents
                 // "??" is stored as "ZZZ" so the display step can swap in the "other" label.
                 if (outputText == "??")
                     outputText = "ZZZ";
+            }
+            else
+            {
+                return false;
             }
 
             #endregion
