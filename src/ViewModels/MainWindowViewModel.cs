@@ -654,7 +654,7 @@ namespace FennoNia.ViewModels
 
             // The mode is sampled before CheckSingleModeMenu. Even if the dialog's OK starts
             // switching to Interlocking, this call still skips navigation.
-            // DialogOkEvent_NavigateChange navigates once the write and re-read have finished.
+            // DialogOkEvent_NavigateChange navigates once the write and re-read have succeeded.
             bool tmpCheckSkip = false;
             // 利用禁止メッセージ除外対象かどうか
             if (_singletonData.OpModeTypeProperty.Equals(OpModeType.SingleNoParameters)
@@ -2992,6 +2992,14 @@ namespace FennoNia.ViewModels
             // 再接続
             vlm.ProgressValue += 20;
             bool isReGetData = await ReGetDataAsync();
+            // A failed re-read closes the progress window without the completion alert, as a
+            // failed write does.
+            if (isReGetData == false)
+            {
+                vlm.IsCancel = true;
+                _progressbarDialogXaml.Close();
+                return;
+            }
 
             vlm.ProgressValue += 20;
             vlm.ProgressValue = 100;
