@@ -91,7 +91,7 @@ namespace FennoNia.Services
         /// <param name="e">イベントハンドラ</param>
         void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            string orignalValue = "";
+            string receivedText = "";
 
             while (serialPort.BytesToRead > 0)
             {
@@ -107,7 +107,7 @@ namespace FennoNia.Services
 
                         int toCount = 0;
                         string rawdata = "";
-                        bool isLastword = false;
+                        bool foundOpenBrace = false;
                         StringBuilder sb = new StringBuilder();
                         for (int i = 0; i < msgLength; i++)
                         {
@@ -116,9 +116,9 @@ namespace FennoNia.Services
                             {
                                 break;
                             }
-                            else if (rawdata == "7B" && !isLastword)
+                            else if (rawdata == "7B" && !foundOpenBrace)
                             {
-                                isLastword = true;
+                                foundOpenBrace = true;
                                 toCount++;
                             }
                             else if (toCount >= 1)
@@ -130,18 +130,18 @@ namespace FennoNia.Services
                         string recvData = sb.ToString();
                         recvText = recvText.Replace(rawVal, recvData);
                     }
-                    orignalValue += recvText;
+                    receivedText += recvText;
 
                 }
                 else
                 {
-                    orignalValue += recvText;
+                    receivedText += recvText;
                 }
 
             }
 
-            ReciveText += orignalValue;
-            OnReceived?.Invoke(orignalValue);
+            ReciveText += receivedText;
+            OnReceived?.Invoke(receivedText);
         }
 
         /// <summary>
@@ -359,7 +359,6 @@ namespace FennoNia.Services
                 List<byte> convertData = new List<byte>();
                 //テキストをバイトにエンコードして、そのあと「{」以降はオプションバッチを入れて終了。
                 var baseArray = UtilClass.EncodeStringToBytes(baseCommand);
-                string[] tt = new string[optionTextByte.Length];
                 bool searchOption = false;
                 bool isEnd = false;
                 for (int i = 0; i < baseArray.Length; i++)
@@ -384,8 +383,7 @@ namespace FennoNia.Services
                     {
                         for (int j = 0; j < optionTextByte.Length; j++)
                         {
-                            convertData.Add(Convert.ToByte(optionTextByte[j]));
-                            tt[j] = optionTextByte[j].ToString("X2");
+                            convertData.Add(optionTextByte[j]);
                         }
                         searchOption = false;
                         isEnd = true;
@@ -406,21 +404,18 @@ namespace FennoNia.Services
 
             List<byte> outputData = new List<byte>();
 
-
-            byte[] valueData = new byte[paramSize];
-
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             Encoding enc = UtilClass.GetMemoEncoding();
 
 
-            #region arrayParse Meatl
+            #region arrayParse
 
             List<int> rawdataOfByte = new List<int>();
 
             byte[] optionByte = enc.GetBytes(optionText);
 
             //送信電文をバイト配列化
-            for (int i = 0; i < valueData.Length; i++)
+            for (int i = 0; i < paramSize; i++)
             {
                 if (optionByte.Length > i)
                 {
@@ -435,20 +430,20 @@ namespace FennoNia.Services
             // 逆順の場合は
             if (IsReverse)
             {
-                int[] value3 = rawdataOfByte.ToArray();
-                Array.Reverse(value3);
+                int[] reversedData = rawdataOfByte.ToArray();
+                Array.Reverse(reversedData);
 
-                for (int i = 0; i < value3.ToArray().Length; i++)
+                for (int i = 0; i < reversedData.Length; i++)
                 {
-                    outputData.Add(Convert.ToByte(value3[i].ToString()));
+                    outputData.Add(Convert.ToByte(reversedData[i]));
                 }
             }
             else //順逆以外の場合
             {
                 // 文字数分対応のバイト数分を取得
-                for (int i = 0; i < rawdataOfByte.ToArray().Length; i++)
+                for (int i = 0; i < rawdataOfByte.Count; i++)
                 {
-                    outputData.Add(Convert.ToByte(rawdataOfByte[i].ToString()));
+                    outputData.Add(Convert.ToByte(rawdataOfByte[i]));
                 }
             }
             #endregion
@@ -623,25 +618,25 @@ namespace FennoNia.Services
         private void CheckStatusCode(string rec)
         {
             //バイナリ表記の部分は可読化する
-            var ttt = FormatCommandText(rec);
+            var formattedText = FormatCommandText(rec);
 
-            var commandArray = ttt.Split(' ');
-            var tt = commandArray[2].Split(',');
+            var commandArray = formattedText.Split(' ');
+            var fields = commandArray[2].Split(',');
             string statusText = string.Empty;
             _currentTargetMachine = TargetMachineType.None;
 
             if (commandArray[1] == "MSSI")
             {
-                statusText = tt[2];
+                statusText = fields[2];
                 OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveSuccess, statusText.Substring(0, 2) + ":" + statusText.Substring(2));
-                OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveSuccess, ttt);
-                if (ttt.Contains(":"))
-                    OutputLogsModel.ByteLog(ttt.Split(":").Length);
+                OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveSuccess, formattedText);
+                if (formattedText.Contains(":"))
+                    OutputLogsModel.ByteLog(formattedText.Split(":").Length);
             }
             else if (commandArray[1] == "MSCN")
             {
-                statusText = tt[1];
-                var type = tt[0];
+                statusText = fields[1];
+                var type = fields[0];
                 //バッテリーだったら
                 if (type.Equals("1"))
                     _currentTargetMachine = TargetMachineType.Battery;
@@ -652,14 +647,14 @@ namespace FennoNia.Services
                 //アスキーの英数字で記載された分
                 if (commandArray[1] == "MSDR")
                 {
-                    OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveResult, ttt);
+                    OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveResult, formattedText);
 
                     CurrentStatus = CommandStatus.OK;
 
                     return;
                 }
                 //アスキーの英数字で記載された分
-                OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveResult, ttt);
+                OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.ReceiveResult, formattedText);
 
                 CurrentStatus = CommandStatus.OK;
 
@@ -748,10 +743,10 @@ namespace FennoNia.Services
             text = text.Replace("\r", "");
             if (text.Contains("{"))
             {
-                var vv = text.Split('{');
-                var tt = vv[1].Replace("$", ":");
-                tt = vv[0] + "{" + tt.Remove(0, 1);
-                return tt.Split("}")[0] + "}";
+                var parts = text.Split('{');
+                var formatted = parts[1].Replace("$", ":");
+                formatted = parts[0] + "{" + formatted.Remove(0, 1);
+                return formatted.Split("}")[0] + "}";
             }
             else
             {
