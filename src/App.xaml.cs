@@ -40,21 +40,21 @@ namespace FennoNia
             //文化設定
             string cultureName = CultureInfo.CurrentCulture.Name;
             OutputLogsModel.DebugLog("言語設定 : " + cultureName);
-            ResourceDictionary resourcePath = new ResourceDictionary();
+            ResourceDictionary languageDictionary = new ResourceDictionary();
             // Only the exact name "ja-JP" selects Japanese; "ja" or any other culture falls back
             // to English text.
             if (cultureName.Equals("ja-JP"))
             {
                 _appSaveData.LanguageProperty = "Japanese";
                 // ja-JP カルチャーでのリソース ディクショナリブランクアドレスを使用
-                resourcePath.Source =
+                languageDictionary.Source =
                     new Uri(
                         "pack://application:,,,/FennoNia;component/Properties/Languages/JaDictionary.xaml");
             }
             else
             {
                 _appSaveData.LanguageProperty = "English";
-                resourcePath.Source =
+                languageDictionary.Source =
                     new Uri(
                         "pack://application:,,,/FennoNia;component/Properties/Languages/EnDictionary.xaml");
             }
@@ -84,7 +84,7 @@ namespace FennoNia
             // The language dictionary is merged after InitializeComponent so that any Resources
             // set by App.xaml cannot replace it. Views looking up text need it before they are
             // built.
-            Current.Resources.MergedDictionaries.Add(resourcePath);
+            Current.Resources.MergedDictionaries.Add(languageDictionary);
         }
 
         /// <summary>

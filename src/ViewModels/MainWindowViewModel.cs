@@ -85,7 +85,7 @@ namespace FennoNia.ViewModels
         /// <summary>
         /// モデル
         /// </summary>
-        private SerialPortModel _serialPortModele { get { return SerialPortModel.Instance; } }
+        private SerialPortModel _serialPortModel { get { return SerialPortModel.Instance; } }
 
         /// <summary>
         /// サービス
@@ -655,12 +655,12 @@ namespace FennoNia.ViewModels
             // The mode is sampled before CheckSingleModeMenu. Even if the dialog's OK starts
             // switching to Interlocking, this call still skips navigation.
             // DialogOkEvent_NavigateChange navigates once the write and re-read have succeeded.
-            bool tmpCheckSkip = false;
+            bool isSingleMode = false;
             // 利用禁止メッセージ除外対象かどうか
             if (_singletonData.OpModeTypeProperty.Equals(OpModeType.SingleNoParameters)
                 || _singletonData.OpModeTypeProperty.Equals(OpModeType.SingleParameters))
             {
-                tmpCheckSkip = true;
+                isSingleMode = true;
             }
 
             // シングルモードの場合は確認ダイアログを表示する
@@ -692,7 +692,7 @@ namespace FennoNia.ViewModels
             else
             {
                 // シングルモードで確認ダイアログを表示した場合は遷移しない
-                if ((navi.Equals("TheftDeterrence") || navi.Equals("History") || navi.Equals("Memo")) && tmpCheckSkip)
+                if ((navi.Equals("TheftDeterrence") || navi.Equals("History") || navi.Equals("Memo")) && isSingleMode)
                 {
                     return;
                 }
@@ -874,17 +874,17 @@ namespace FennoNia.ViewModels
             }
 
             // ダイヤログ表示処理が必要か
-            bool BCheckSkip;
+            bool needsConfirmation;
             if (parameter.Equals("TheftDeterrence") || parameter.Equals("History") || parameter.Equals("Memo"))
             {
-                BCheckSkip = true;
+                needsConfirmation = true;
             }
             else
             {
-                BCheckSkip = false;
+                needsConfirmation = false;
             }
 
-            if (BCheckSkip)
+            if (needsConfirmation)
             {
                 // 盗難防止機能／履歴／メモ
                 Window = null;
@@ -2930,12 +2930,12 @@ namespace FennoNia.ViewModels
             _windowXaml.SingleModeInfoTabButton.IsDefault = false;
 
             var contents = _windowXaml.ContentsBodyArea.Content;
-            SettingModelUserControl history = null;
+            SettingModelUserControl settingMode = null;
             if (contents is SettingModelUserControl)
             {
-                history = (SettingModelUserControl)_windowXaml.ContentsBodyArea.Content;
-                history.AppModeContents.Visibility = Visibility.Visible;
-                history.SingleModeContents.Visibility = Visibility.Hidden;
+                settingMode = (SettingModelUserControl)_windowXaml.ContentsBodyArea.Content;
+                settingMode.AppModeContents.Visibility = Visibility.Visible;
+                settingMode.SingleModeContents.Visibility = Visibility.Hidden;
             }
         }
 
@@ -2949,12 +2949,12 @@ namespace FennoNia.ViewModels
             _windowXaml.SingleModeInfoTabButton.IsDefault = true;
 
             var contents = _windowXaml.ContentsBodyArea.Content;
-            SettingModelUserControl history = null;
+            SettingModelUserControl settingMode = null;
             if (contents is SettingModelUserControl)
             {
-                history = (SettingModelUserControl)_windowXaml.ContentsBodyArea.Content;
-                history.AppModeContents.Visibility = Visibility.Hidden;
-                history.SingleModeContents.Visibility = Visibility.Visible;
+                settingMode = (SettingModelUserControl)_windowXaml.ContentsBodyArea.Content;
+                settingMode.AppModeContents.Visibility = Visibility.Hidden;
+                settingMode.SingleModeContents.Visibility = Visibility.Visible;
             }
         }
 

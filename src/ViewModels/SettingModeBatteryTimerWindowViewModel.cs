@@ -896,8 +896,8 @@ namespace FennoNia.ViewModels
         {
             // The parameter must be the visible TextBox. Each change overwrites the PasswordBox,
             // which is the value OK reads.
-            TextBox user01 = (TextBox)x;
-            _windowXaml.NowPasswordBoxPin.Password = user01.Text;
+            TextBox visibleTextBox = (TextBox)x;
+            _windowXaml.NowPasswordBoxPin.Password = visibleTextBox.Text;
         }
     }
 }

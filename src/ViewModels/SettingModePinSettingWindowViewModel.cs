@@ -264,10 +264,10 @@ namespace FennoNia.ViewModels
         /// <param name="x">TextBox</param>
         private void ExecuteNowVisiblePinInputTextChangedCommand(object x)
         {
-            TextBox user01 = (TextBox)x;
+            TextBox visibleTextBox = (TextBox)x;
             // Every change in the visible box overwrites the current PasswordBox, which is what OK
             // reads.
-            _windowXaml.NowPasswordBoxPin.Password = user01.Text;
+            _windowXaml.NowPasswordBoxPin.Password = visibleTextBox.Text;
         }
 
         /// <summary>
@@ -298,10 +298,10 @@ namespace FennoNia.ViewModels
         /// <param name="x">TextBox</param>
         private void ExecuteNewVisiblePinInputTextChangedCommand(object x)
         {
-            TextBox user01 = (TextBox)x;
+            TextBox visibleTextBox = (TextBox)x;
             // Every change in the visible box overwrites the new PasswordBox, which is what OK
             // reads.
-            _windowXaml.NewPasswordBoxPin.Password = user01.Text;
+            _windowXaml.NewPasswordBoxPin.Password = visibleTextBox.Text;
         }
     }
 }

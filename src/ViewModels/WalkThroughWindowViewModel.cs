@@ -16,7 +16,7 @@ namespace FennoNia.ViewModels
     /// </summary>
     public class WalkThroughWindowViewModel : BindableBase
     {
-        private WalkThroughWindow? _ucXaml;
+        private WalkThroughWindow? _windowXaml;
 
         public event CloseEventHandler? CloseEvent;
         public delegate void CloseEventHandler(object? sender);
@@ -155,7 +155,7 @@ namespace FennoNia.ViewModels
         public void OnLoaded(object x)
         {
             //Windowを取得
-            _ucXaml = (WalkThroughWindow)x;
+            _windowXaml = (WalkThroughWindow)x;
 
             // The window must be stored first, because setting CurrentPage runs PageChanged, which
             // uses it.
@@ -174,7 +174,7 @@ namespace FennoNia.ViewModels
             CloseEvent!(this);
 
             //表示しているこの画面を閉じる
-            _ucXaml!.Close();
+            _windowXaml!.Close();
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace FennoNia.ViewModels
         private void PageChanged()
         {
             // Every page change clears the window title.
-            _ucXaml!.Title = string.Empty;
+            _windowXaml!.Title = string.Empty;
 
             switch (_currentPage)
             {

@@ -2235,7 +2235,7 @@ namespace FennoNia.ViewModels.Contents
         {
             ImageSourceConverter converter = new ImageSourceConverter();
             string baseImagUrl = DefineClass.ResourcesImageUrlBase + "img_battery_cell_";
-            string remainingUrlExtension = ".png";
+            string imageExtension = ".png";
 
             // Panels are appended rather than replaced, which is why SetInitBatteryControl clears
             // BatteryCellVoltage first. Labels are 1-based cell numbers.
@@ -2248,7 +2248,7 @@ namespace FennoNia.ViewModels.Contents
                 Image img = new Image();
                 img.Width = 26;
                 img.Height = 64;
-                img.Source = (ImageSource)converter.ConvertFromString(baseImagUrl + GetCellVoltageGage(voltageArray[i]) + remainingUrlExtension);
+                img.Source = (ImageSource)converter.ConvertFromString(baseImagUrl + GetCellVoltageGage(voltageArray[i]) + imageExtension);
 
                 sp.Children.Add(img);
 

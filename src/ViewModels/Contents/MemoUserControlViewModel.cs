@@ -188,9 +188,9 @@ namespace FennoNia.ViewModels.Contents
       }
     }
 
-    private void SetEditButtonVisiblity(ModeType mode, bool VisibeFlag)
+    private void SetEditButtonVisiblity(ModeType mode, bool isVisible)
     {
-      if (VisibeFlag)
+      if (isVisible)
       {
         // 編集可能モード
         switch (mode)

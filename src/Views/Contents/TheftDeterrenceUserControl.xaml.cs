@@ -36,15 +36,14 @@ namespace FennoNia.Views.Contents
             {
                 // Drops the typed input; the box keeps only the rewritten text.
                 e.Handled = true;
-                // Despite its name, this rewrites the owner name box, not a battery memo.
-                ConvertBatteryMemo(list);
+                ConvertOwnerName(list);
             }
         }
         /// <summary>
         /// オーナー名の変換
         /// </summary>
         /// <param name="errorList"></param>
-        private void ConvertBatteryMemo(List<string> errorList)
+        private void ConvertOwnerName(List<string> errorList)
         {
             IsEventTextChangedForOwnerName = true;
             // Detached during the rewrite so setting Text does not run this handler, then
