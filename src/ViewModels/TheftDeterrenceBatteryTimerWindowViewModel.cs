@@ -361,11 +361,11 @@ namespace FennoNia.ViewModels
             this.EndDayAreaTimeVisibility = "Visible";
             this.EndDayAreaDateVisibility = "Hidden";
 
-            DateTime nowHour = UtilClass.GetNowDateTime();
+            DateTime limitDate = UtilClass.GetNowDateTime();
             int convHourValue = 0;
 
-            nowHour = DatePickerTextBoxText;
-            convHourValue = UtilClass.ConvertLimitDateToHours(nowHour);
+            limitDate = DatePickerTextBoxText;
+            convHourValue = UtilClass.ConvertLimitDateToHours(limitDate);
 
             // Clamped so the converted date never yields more hours than the text box accepts.
             if (convHourValue > 17520)
@@ -402,13 +402,13 @@ namespace FennoNia.ViewModels
 
             this.EndDayAreaTimeVisibility = "Hidden";
             this.EndDayAreaDateVisibility = "Visible";
-            int getWidthNum = 0;
+            int limitHours = 0;
 
             // Text that is empty or not a number leaves the picker at the current time without
             // refreshing the remain text.
-            if (int.TryParse(this.TimeTextBoxText, out getWidthNum))
+            if (int.TryParse(this.TimeTextBoxText, out limitHours))
             {
-                this.DatePickerTextBoxText = UtilClass.ConvertLimitHoursToDate(getWidthNum);
+                this.DatePickerTextBoxText = UtilClass.ConvertLimitHoursToDate(limitHours);
                 this.UpdatedRemainTimeValue = GetRemainTimeText();
                 this.BatteryTimerHoursAndDateText = GetLimitDateText(this.UpdatedRemainTimeValue);
             }
@@ -601,53 +601,53 @@ namespace FennoNia.ViewModels
             // Returned unchanged when neither mode is checked or the hours are not a positive
             // integer.
             string returnConvertedDateText = UtilClass.GetResourcesString("BatteryTimerNoTimerSetting");
-            int getWidthNum = 0;
-            DateTime nowHour = UtilClass.GetNowDateTime();
-            string addBlans = string.Empty;
+            int limitHours = 0;
+            DateTime limitDate = UtilClass.GetNowDateTime();
+            string padding = string.Empty;
 
             if (this.TimeSpecifyIsChecked)
             {
-                if (int.TryParse(this.TimeTextBoxText, out getWidthNum))
+                if (int.TryParse(this.TimeTextBoxText, out limitHours))
                 {
-                    if (getWidthNum > 0)
+                    if (limitHours > 0)
                     {
                         // Two spaces are added per digit short of five to line numbers up. For
                         // example, 48 is three digits short and gets six spaces, while 17520 gets
                         // none.
-                        for (int i = 0; i < (5 - getWidthNum.ToString().Length); i++)
+                        for (int i = 0; i < (5 - limitHours.ToString().Length); i++)
                         {
-                            addBlans += "  ";
+                            padding += "  ";
                         }
 
-                        nowHour = UtilClass.ConvertLimitHoursToDate(getWidthNum);
-                        returnConvertedDateText = addBlans + getWidthNum.ToString() + UtilClass.GetResourcesString("BatteryTimerHours")
-                            + "(" + UtilClass.FormatDate(nowHour) + ")";
+                        limitDate = UtilClass.ConvertLimitHoursToDate(limitHours);
+                        returnConvertedDateText = padding + limitHours.ToString() + UtilClass.GetResourcesString("BatteryTimerHours")
+                            + "(" + UtilClass.FormatDate(limitDate) + ")";
                     }
                 }
             }
             else if (this.DateSpecifyIsChecked)
             {
-                nowHour = this.DatePickerTextBoxText;
+                limitDate = this.DatePickerTextBoxText;
                 // The date mode adds 1 to the converted hours. Unlike the time mode, it also
                 // writes the count back into TimeTextBoxText, so callers see that field change.
-                getWidthNum = UtilClass.ConvertLimitDateToHours(nowHour) + 1;
+                limitHours = UtilClass.ConvertLimitDateToHours(limitDate) + 1;
                 // During the 23:00 hour, a count of 1 is treated as no setting: the box is cleared
                 // and the no-timer text is returned.
-                if (UtilClass.GetNowDateTime().Hour.Equals(23) && getWidthNum.Equals(1))
+                if (UtilClass.GetNowDateTime().Hour.Equals(23) && limitHours.Equals(1))
                 {
                     this.TimeTextBoxText = string.Empty;
                     return returnConvertedDateText;
                 }
                 else
                 {
-                    for (int i = 0; i < (5 - getWidthNum.ToString().Length); i++)
+                    for (int i = 0; i < (5 - limitHours.ToString().Length); i++)
                     {
-                        addBlans += "  ";
+                        padding += "  ";
                     }
 
-                    returnConvertedDateText = addBlans + getWidthNum.ToString() + UtilClass.GetResourcesString("BatteryTimerHours")
-                        + "(" + UtilClass.FormatDate(nowHour) + ")";
-                    this.TimeTextBoxText = getWidthNum.ToString();
+                    returnConvertedDateText = padding + limitHours.ToString() + UtilClass.GetResourcesString("BatteryTimerHours")
+                        + "(" + UtilClass.FormatDate(limitDate) + ")";
+                    this.TimeTextBoxText = limitHours.ToString();
                 }
             }
 
@@ -656,7 +656,7 @@ namespace FennoNia.ViewModels
             {
                 // With the cancel box unchecked, a stored lock property of "20" and a zero count
                 // show the lock text instead.
-                if (this._singletonData.BatteryTimerLockPropertyProperty.Equals("20") && getWidthNum.Equals(0))
+                if (this._singletonData.BatteryTimerLockPropertyProperty.Equals("20") && limitHours.Equals(0))
                 {
                     returnConvertedDateText = UtilClass.GetResourcesString("BatteryTimerLock");
                 }

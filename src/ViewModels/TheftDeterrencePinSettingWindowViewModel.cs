@@ -339,9 +339,9 @@ namespace FennoNia.ViewModels
             {
                 // Entry is locked while the failure count is 4 or more and the unlock date is now
                 // or later. The alert only informs the user, and the dialog stays open.
-                Window _alertDialogMainWindow = null;
-                AlertDialogWindowViewModel alertDialogMainVm = _app.GetViewModelAndWindow(new AlertDialogWindowViewModel(), ref _alertDialogMainWindow, "AlertDialogMain");
-                _alertDialogXaml = (AlertDialogWindow)_alertDialogMainWindow;
+                Window alertDialogMainWindow = null;
+                AlertDialogWindowViewModel alertDialogMainVm = _app.GetViewModelAndWindow(new AlertDialogWindowViewModel(), ref alertDialogMainWindow, "AlertDialogMain");
+                _alertDialogXaml = (AlertDialogWindow)alertDialogMainWindow;
 
                 //タイトル文字列 ロック中は確認できません。
                 alertDialogMainVm.TitleText = UtilClass.GetResourcesString("PinInputEntryLocked");
@@ -382,9 +382,9 @@ namespace FennoNia.ViewModels
                     // selection touches it. C_PIN_Tool needs the battery checked, while
                     // C_PIN_Battery and T_PIN need the product checked. Any other case takes the
                     // new PIN directly.
-                    Window _theftDeterrencePinInputMainWindow = null;
-                    TheftDeterrencePinInputWindowViewModel theftDeterrencePinInputMainVm = _app.GetViewModelAndWindow(new TheftDeterrencePinInputWindowViewModel(), ref _theftDeterrencePinInputMainWindow, "TheftDeterrencePinInputMain");
-                    _theftDeterrencePinInputXaml = (TheftDeterrencePinInputWindow)_theftDeterrencePinInputMainWindow;
+                    Window theftDeterrencePinInputMainWindow = null;
+                    TheftDeterrencePinInputWindowViewModel theftDeterrencePinInputMainVm = _app.GetViewModelAndWindow(new TheftDeterrencePinInputWindowViewModel(), ref theftDeterrencePinInputMainWindow, "TheftDeterrencePinInputMain");
+                    _theftDeterrencePinInputXaml = (TheftDeterrencePinInputWindow)theftDeterrencePinInputMainWindow;
 
                     // The outcome is handled in PinInputCancel and PinInputOkEvent. This dialog
                     // stays open while the input dialog runs.

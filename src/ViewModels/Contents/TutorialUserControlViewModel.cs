@@ -20,11 +20,11 @@ namespace FennoNia.ViewModels.Contents
     /// </summary>
     class TutorialUserControlViewModel : BindableBase
     {
-        FennoNia.Views.Contents.TutorialUserControl _ucXaml;
+        TutorialUserControl _ucXaml;
 
-        FennoNia.Views.MaskInputDialog _maskInputDialogXaml;
+        MaskInputDialog _maskInputDialogXaml;
 
-        FennoNia.Views.ForAdminSettingDialogWindow _onOffWindow;
+        ForAdminSettingDialogWindow _onOffWindow;
 
         private BitmapImage _image;
 
@@ -66,7 +66,7 @@ namespace FennoNia.ViewModels.Contents
             }
             set
             {
-                SetProperty<string>(ref _title, value);
+                SetProperty(ref _title, value);
 
             }
         }
@@ -100,8 +100,8 @@ namespace FennoNia.ViewModels.Contents
         /// </summary>
         public void OnLoaded(object x)
         {
-            _ucXaml = (FennoNia.Views.Contents.TutorialUserControl)x;
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            _ucXaml = (TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
 
             var windowViewModel = WindowClass.GetWalkThroughViewModel();
 
@@ -138,7 +138,7 @@ namespace FennoNia.ViewModels.Contents
             var windowViewModel = WindowClass.GetWalkThroughViewModel();
             // チュートリアルページ更新
             windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku;
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
             SetTutorialPage(uc, WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku);
         }
 
@@ -152,7 +152,7 @@ namespace FennoNia.ViewModels.Contents
 
             //利用規約はスキップせず、表示へ遷移
             windowViewModel.CurrentPage = WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku;
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
             // Same steps as ExecuteSkipCommand: marks the tutorial as skipped and opens the terms
             // page.
             SetTutorialPage(uc, WalkThroughWindowViewModel.WalkThroughPageType.RiyoKiyaku);
@@ -186,34 +186,32 @@ namespace FennoNia.ViewModels.Contents
             if (WindowClass.IsPasswordVerified)
             {// パスワード照合済みであれば；
                 // 管理者設定通知ダイアログ(saved)
-                dialogWindow = null;
                 // dialogWindow is passed by ref and is read after the call as the window to keep
                 // and show.
-                ForAdminSettingDialogWindowViewModel? _onOffViewModel = this._app!.GetViewModelAndWindow<ForAdminSettingDialogWindowViewModel>(new ForAdminSettingDialogWindowViewModel(), ref dialogWindow, "OnOffDialogMain");
+                ForAdminSettingDialogWindowViewModel? onOffViewModel = this._app!.GetViewModelAndWindow<ForAdminSettingDialogWindowViewModel>(new ForAdminSettingDialogWindowViewModel(), ref dialogWindow, "OnOffDialogMain");
                 // Kept in a field so OnOffDialogEvent can close this window later.
-                _onOffWindow = (FennoNia.Views.ForAdminSettingDialogWindow)dialogWindow;
-                _onOffViewModel!.TitleText = UtilClass.GetResourcesString("OnOffDialogAdmin001Title");
-                _onOffViewModel!.ExplainText = UtilClass.GetResourcesString("OnOffDialogAdmin001Explain");
+                _onOffWindow = (ForAdminSettingDialogWindow)dialogWindow;
+                onOffViewModel!.TitleText = UtilClass.GetResourcesString("OnOffDialogAdmin001Title");
+                onOffViewModel!.ExplainText = UtilClass.GetResourcesString("OnOffDialogAdmin001Explain");
                 // OK and Cancel go to the same handler, so either choice closes the dialog and
                 // shows the walkthrough on the Admin page. Each call subscribes on a new view
                 // model instance.
-                _onOffViewModel!.CancelEvent += new ForAdminSettingDialogWindowViewModel.CancelEventHandler(OnOffDialogEvent);
-                _onOffViewModel!.OKEvent += new ForAdminSettingDialogWindowViewModel.OKEventHandler(OnOffDialogEvent);
+                onOffViewModel!.CancelEvent += new ForAdminSettingDialogWindowViewModel.CancelEventHandler(OnOffDialogEvent);
+                onOffViewModel!.OKEvent += new ForAdminSettingDialogWindowViewModel.OKEventHandler(OnOffDialogEvent);
                 this._app!.ShowDialogWindow(dialogWindow);
             }
             else
             {
                 // マスク入力ダイアログ
-                dialogWindow = null;
-                MaskInputDialogWindowViewModel? _viewModel = this._app!.GetViewModelAndWindow<MaskInputDialogWindowViewModel>(new MaskInputDialogWindowViewModel(), ref dialogWindow, "MaskInputDialogMain");
-                _maskInputDialogXaml = (FennoNia.Views.MaskInputDialog)dialogWindow;
-                _viewModel!.TitleText = UtilClass.GetResourcesString("MaskInputDialog001Title");
-                _viewModel!.ExplainText = UtilClass.GetResourcesString("MaskInputDialog001Explain");
-                _viewModel!.ErrorText = string.Empty;
+                MaskInputDialogWindowViewModel? maskInputViewModel = this._app!.GetViewModelAndWindow<MaskInputDialogWindowViewModel>(new MaskInputDialogWindowViewModel(), ref dialogWindow, "MaskInputDialogMain");
+                _maskInputDialogXaml = (MaskInputDialog)dialogWindow;
+                maskInputViewModel!.TitleText = UtilClass.GetResourcesString("MaskInputDialog001Title");
+                maskInputViewModel!.ExplainText = UtilClass.GetResourcesString("MaskInputDialog001Explain");
+                maskInputViewModel!.ErrorText = string.Empty;
                 // As with the notice dialog, OK and Cancel share one handler and are handled
                 // alike.
-                _viewModel!.CancelEvent += new MaskInputDialogWindowViewModel.CancelEventHandler(MaskInputEvent);
-                _viewModel!.OKEvent += new MaskInputDialogWindowViewModel.OKEventHandler(MaskInputEvent);
+                maskInputViewModel!.CancelEvent += new MaskInputDialogWindowViewModel.CancelEventHandler(MaskInputEvent);
+                maskInputViewModel!.OKEvent += new MaskInputDialogWindowViewModel.OKEventHandler(MaskInputEvent);
                 this._app!.ShowDialogWindow(dialogWindow);
             }
         }
@@ -291,7 +289,7 @@ namespace FennoNia.ViewModels.Contents
             }
 
             // チュートリアルページ表示更新
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
             // The page drawn is the previous enum member, e.g. Tutorial2 minus one gives
             // Tutorial1. This depends on the enum declaring the pages next to each other in
             // display order. A value that names no handled page reaches the default branch of
@@ -342,7 +340,7 @@ namespace FennoNia.ViewModels.Contents
             }
 
             // チュートリアルページ表示更新
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
             // The page drawn is the next enum member, e.g. Tutorial1 plus one gives Tutorial2, so
             // it depends on the same enum order as the Prev handler.
             SetTutorialPage(uc, pageTypeValue + 1);
@@ -357,7 +355,7 @@ namespace FennoNia.ViewModels.Contents
         {
 
             // チュートリアルページ表示更新
-            Views.Contents.TutorialUserControl uc = (FennoNia.Views.Contents.TutorialUserControl)x;
+            TutorialUserControl uc = (TutorialUserControl)x;
             // Unlike the arrow handlers, there is no null check on x before it is used.
             var windowViewModel = WindowClass.GetWalkThroughViewModel();
 
@@ -383,7 +381,7 @@ namespace FennoNia.ViewModels.Contents
         /// <param name="uc"> チュートリアルUserControl </param>
         /// <param name="PageId"> チュートリアルページの列挙値 </param>
         /// 
-        private void SetTutorialPage(Views.Contents.TutorialUserControl uc, WalkThroughWindowViewModel.WalkThroughPageType PageId)
+        private void SetTutorialPage(TutorialUserControl uc, WalkThroughWindowViewModel.WalkThroughPageType PageId)
         {
             // Each case sets the image, the button visibility, the checked marker and both texts
             // for its page.
