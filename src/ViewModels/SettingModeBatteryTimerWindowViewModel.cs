@@ -328,9 +328,7 @@ namespace FennoNia.ViewModels
         {
             // The parameter must be this window, because the cast throws for anything else. Every
             // later handler reaches controls through _windowXaml, so Loaded must run first.
-            SettingModeBatteryTimerWindow win = (SettingModeBatteryTimerWindow)x;
-
-            _windowXaml = win;
+            _windowXaml = (SettingModeBatteryTimerWindow)x;
 
             //ウィンドゥ起動時の残り時間を変数に格納
             _beforeRemainTimeValue = TimeTextBoxText;
@@ -465,8 +463,6 @@ namespace FennoNia.ViewModels
             int nowAddDaysTextBoxTextValue = 0;
             int nowTimeTextBoxTextValue = 0;
 
-            DateTime nowLimitValue = UtilClass.GetNowDateTime();
-
             //何日でテキストボックス内に数値が存在する場合は
             if (int.TryParse(DaysTextBoxText , out nowAddDaysTextBoxTextValue))
             {
@@ -523,8 +519,6 @@ namespace FennoNia.ViewModels
 
             int nowAddHoursTextBoxTextValue = 0;
             int nowDaysTextBoxTextValue = 0;
-
-            DateTime nowLimitValue = UtilClass.GetNowDateTime();
 
             //時間でテキストボックス内に数値が存在する場合は
             if (int.TryParse(TimeTextBoxText , out nowAddHoursTextBoxTextValue))

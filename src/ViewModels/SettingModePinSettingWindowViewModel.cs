@@ -141,9 +141,7 @@ namespace FennoNia.ViewModels
         {
             // The parameter must be this window, and it is stored so later handlers reach its
             // controls.
-            SettingModePinSettingWindow win = (SettingModePinSettingWindow)x;
-
-            _windowXaml = win;
+            _windowXaml = (SettingModePinSettingWindow)x;
             //初期化
             SetInitControl();
         }

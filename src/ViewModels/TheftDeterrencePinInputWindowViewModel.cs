@@ -130,8 +130,7 @@ namespace FennoNia.ViewModels
         {
             // The argument must be the input window itself. The other handlers use _windowXaml, so
             // they depend on Loaded having run first.
-            TheftDeterrencePinInputWindow window = (TheftDeterrencePinInputWindow)x;
-            _windowXaml = window;
+            _windowXaml = (TheftDeterrencePinInputWindow)x;
 
             //起動時の処理
             SetInitControl();
@@ -218,13 +217,12 @@ namespace FennoNia.ViewModels
 
             string pin = w.PasswordBoxPin.Password;
 
-            int failedAttemptcount = 0;
             // The failure count lives in the saved app data rather than in this view model, so it
             // carries across closing and reopening this dialog. Only a correct PIN resets it to
             // zero.
-            failedAttemptcount = _appSaveData.PinSetFaildCountProperty;
+            int failedAttemptCount = _appSaveData.PinSetFaildCountProperty;
             //失敗回数が上限に達したらロックする
-            if (failedAttemptcount >= 4)
+            if (failedAttemptCount >= 4)
             {
                 _appSaveData.PinSetUnlockDateProperty = UtilClass.GetNowDateTime().AddMinutes(5);
 

@@ -202,8 +202,7 @@ namespace FennoNia.ViewModels
         /// </summary>
         public void Loaded(object x)
         {
-            TheftDeterrencePinSettingWindow xaml = (TheftDeterrencePinSettingWindow)x;
-            _windowXaml = xaml;
+            _windowXaml = (TheftDeterrencePinSettingWindow)x;
 
             //UI調整
             _windowXaml.TargetDeviceWithoutRadioButton.Visibility = Visibility.Collapsed;
@@ -235,8 +234,7 @@ namespace FennoNia.ViewModels
             // This also keeps the entered values when the window is shown again after the input
             // dialog is cancelled.
             if (_isActivated) return;
-            TheftDeterrencePinSettingWindow xaml = (TheftDeterrencePinSettingWindow)x;
-            _windowXaml = xaml;
+            _windowXaml = (TheftDeterrencePinSettingWindow)x;
             SetInitControl();
         }
 
@@ -485,8 +483,7 @@ namespace FennoNia.ViewModels
             if (_appSaveData.PinSetFaildCountProperty >= 4)
             {
                 //PIN変更中止画面が表示された場合
-                Window window = _windowXaml;
-                SystemCommands.CloseWindow(window);
+                SystemCommands.CloseWindow(_windowXaml);
 
                 CancelEvent(this);
             }
@@ -508,8 +505,7 @@ namespace FennoNia.ViewModels
             _windowXaml.VisiblePasswordBoxPin.Visibility = Visibility.Collapsed;
             ShowPasswordIsChecked = false;
 
-            Window window = _windowXaml;
-            SystemCommands.CloseWindow(window);
+            SystemCommands.CloseWindow(_windowXaml);
 
             // The masked box is the single source of the PIN, because the visible text box is
             // copied into it on every change.

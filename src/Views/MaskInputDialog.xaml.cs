@@ -27,10 +27,9 @@ namespace FennoNia.Views
         {
             // 入力可能な文字は0-9のみ
             var regex = new Regex("[^0-9]+");
-            var input = e.Text;
             // Handled cancels the whole input when any character is not 0-9: "5" goes through,
             // while "a" or "5a" never reaches the box.
-            e.Handled = regex.IsMatch(input);
+            e.Handled = regex.IsMatch(e.Text);
         }
     }
 }

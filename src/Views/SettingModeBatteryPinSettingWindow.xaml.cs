@@ -29,10 +29,9 @@ namespace FennoNia.Views
             var regex = new Regex("[^0-9]+");
             // The masked and visible boxes for both the current and new PIN route here, so all
             // four accept the same digits.
-            var input = e.Text;
             // Any non-digit cancels the entire input, so "7x" is dropped whole, not trimmed to
             // "7".
-            e.Handled = regex.IsMatch(input);
+            e.Handled = regex.IsMatch(e.Text);
         }
     }
 }

@@ -29,9 +29,8 @@ namespace FennoNia.Views
             var regex = new Regex("[^0-9]+");
             // Only the current-PIN boxes use this handler; TimeTextBox and DaysTextBox are not
             // filtered here.
-            var input = e.Text;
             // Empty text finds no match and passes; any non-digit cancels the whole input.
-            e.Handled = regex.IsMatch(input);
+            e.Handled = regex.IsMatch(e.Text);
         }
     }
 }

@@ -197,8 +197,7 @@ public class MenuErrorListUserControlViewModel : BindableBase
     public void Loaded(object x)
     {
         // The cast throws when the parameter is another type. A null parameter stores null.
-        MenuErrorListUserControl? ucXaml = (MenuErrorListUserControl)x;
-        _ucXaml = ucXaml;
+        _ucXaml = (MenuErrorListUserControl)x;
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ public class MenuKiyakuUserControlViewModel : BindableBase
     /// </summary>
     public async void OnLoaded(object x)
     {
-        MenuKiyakuUserControl ucXaml = (MenuKiyakuUserControl)x;
-        _ucXaml = ucXaml;
+        _ucXaml = (MenuKiyakuUserControl)x;
 
         Window? window = null;
 

@@ -29,8 +29,7 @@ public class MenuTutorialUserControlViewModel : BindableBase
     /// </summary>
     public void Loaded(object x)
     {
-        MenuTutorialUserControl ucXaml = (MenuTutorialUserControl)x;
-        _ucXaml = ucXaml;
+        _ucXaml = (MenuTutorialUserControl)x;
     }
 
     /// <summary>

@@ -48,8 +48,7 @@ public class MenuVersionUserControlViewModel : BindableBase
     public void Loaded(object x)
     {
         // The cast throws when the view passes a parameter of another type.
-        MenuVersionUserControl ucXaml = (MenuVersionUserControl)x;
-        _ucXaml = ucXaml;
+        _ucXaml = (MenuVersionUserControl)x;
     }
     /// <summary>
     /// 説明画面が閉じられたらオーバーレイ非表示
