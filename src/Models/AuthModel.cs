@@ -143,8 +143,7 @@ public class AuthModel
         //6　一桁目と四桁目を入れ替え
         if (GetBit(QuestionData, 14) == 1)
         {
-            var swappyValue = ((BaseData & SWAP_BIT_MASK) >> 5) + ((BaseData & SWAP_BIT) << 5);
-            BaseData = swappyValue;
+            BaseData = ((BaseData & SWAP_BIT_MASK) >> 5) + ((BaseData & SWAP_BIT) << 5);
             OutputLogsModel.DebugLog($"BaseData=入替　" + strBit(BaseData));
         }
 

@@ -67,8 +67,7 @@ namespace FennoNia.Util
             // GetCustomAttribute returns null when the attribute is absent, so the next line then
             // throws.
             var attr = (AssemblyInformationalVersionAttribute)Attribute.GetCustomAttribute(assem, typeof(AssemblyInformationalVersionAttribute));
-            string version = attr.InformationalVersion;
-            return version;
+            return attr.InformationalVersion;
         }
 
         /// <summary>
@@ -149,7 +148,7 @@ namespace FennoNia.Util
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             Encoding enc = GetMemoEncoding();
             // NUL bytes are removed so zero padding in the device data does not show up as text.
-            return enc.GetString(bytes).ToString().Replace("\0", string.Empty);
+            return enc.GetString(bytes).Replace("\0", string.Empty);
         }
 
         /// <summary>
@@ -171,10 +170,9 @@ namespace FennoNia.Util
         /// <returns>バイト配列</returns>
         public static byte[] ConvertToByte(string dex)
         {
-            //長さが奇数の場合は、末尾に0を足しておく
+            //長さが奇数の場合は例外とする
             if (dex.Length % 2 != 0)
             {
-                dex += "0";
                 // Odd-length input is rejected; callers must pass whole bytes, e.g. "0A" rather
                 // than "A".
                 throw new ArgumentException("Invalid length.");
@@ -264,9 +262,7 @@ namespace FennoNia.Util
 
             //先頭１桁を0にして16進数２桁に戻す
             string clipByte = "0" + bytes.Substring(1);
-            string hexCode = ConvertLeftZeroPadding(2, Convert.ToString(System.Convert.ToInt32(clipByte, 2), 16).ToUpper());
-
-            return hexCode;
+            return ConvertLeftZeroPadding(2, Convert.ToString(System.Convert.ToInt32(clipByte, 2), 16).ToUpper());
         }
 
         /// <summary>
@@ -529,7 +525,7 @@ namespace FennoNia.Util
             // Uses the top bit of the one-byte hex value, e.g. "80" gives true and "7F" gives
             // false.
             string char5 = Convert2xTo10x(Convert10xTo16x(mpuVersion)).Substring(0, 1);
-            return "1" == char5 ? true : false;
+            return "1" == char5;
         }
 
 
@@ -799,7 +795,7 @@ namespace FennoNia.Util
             // Reads the second-highest of the 8 bits; a 0 there means the flag is set. Example:
             // "40" gives false, "80" gives true.
             string flag = Convert2xTo10x(Convert10xTo16x(batteryPinFlag)).Substring(1, 1);
-            return "0" == flag ? true : false;
+            return "0" == flag;
         }
 
         public static bool IsBatteryTpinFlag(string batteryPinFlag)
@@ -808,13 +804,12 @@ namespace FennoNia.Util
 
             // Reads the third-highest bit, with the same meaning as above, e.g. "20" gives false.
             string flag = Convert2xTo10x(Convert10xTo16x(batteryPinFlag)).Substring(2, 1);
-            return "0" == flag ? true : false;
+            return "0" == flag;
         }
 
         public static DateTime GetNowDateTime()
         {
-            DateTime now = DateTime.Now;
-            return now;
+            return DateTime.Now;
         }
 
         public static string FormatDate(DateTime dateTime)

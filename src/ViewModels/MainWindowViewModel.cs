@@ -78,7 +78,7 @@ namespace FennoNia.ViewModels
         private bool _isPinAreaOfToolBAllF = false;
 
         /// <summary>
-        /// モデル（コントローラB PIN領域以外）
+        /// メモ（コントローラB PIN領域以外）
         /// </summary>
         private string _memoToolB = string.Empty;
 
@@ -403,8 +403,7 @@ namespace FennoNia.ViewModels
             // x must be the MainWindow, or the cast throws. Every later method that touches
             // _windowXaml depends on this assignment, and GetRegistry above has already filled
             // RegionDataProperty.
-            Views.MainWindow e = (Views.MainWindow)x;
-            _windowXaml = e;
+            _windowXaml = (Views.MainWindow)x;
             Window Window = null;
 
             // The view registered in the constructor is replaced by the blank view until a device
@@ -1730,7 +1729,7 @@ namespace FennoNia.ViewModels
             }
             for (int i = 0; i < toolMemoBefore.Length; i++)
             {
-                memo.Add(Convert.ToByte(toolMemoBefore[i]));
+                memo.Add(toolMemoBefore[i]);
             }
 
             IsWriteToolSmallMemo2 = await WriteToolSmallMemo2(memo.ToArray());
@@ -2352,7 +2351,7 @@ namespace FennoNia.ViewModels
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < target.Length; i++)
                 {
-                    sb.Append(target[i].ToString());
+                    sb.Append(target[i]);
                 }
 
                 string ownername = UtilClass.Convert16ToShiftJIs(sb.ToString());
@@ -2606,7 +2605,7 @@ namespace FennoNia.ViewModels
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < target.Length; i++)
                 {
-                    sb.Append(target[i].ToString());
+                    sb.Append(target[i]);
                 }
 
                 string ownername = UtilClass.Convert16ToShiftJIs(sb.ToString());
@@ -2628,8 +2627,6 @@ namespace FennoNia.ViewModels
             (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.SendHexCommandAsync(SendCommandClass.GetToolSmallMemo1, DefineClass.SendTimeoutMilliseconds);
             if (res.Item1 == Services.SerialPortService.CommandStatus.OK)
             {
-                string responseValue = res.Item2;
-
                 return true;
             }
             return false;
@@ -2660,12 +2657,11 @@ namespace FennoNia.ViewModels
                     // are left out so the PIN area is never decoded as Shift-JIS text.
                     if (i < target.Length - 4)
                     {
-                        sb.Append(target[i].ToString());
+                        sb.Append(target[i]);
                     }
                 }
 
-                string memo = UtilClass.Convert16ToShiftJIs(sb.ToString());
-                _memoToolB = memo;
+                _memoToolB = UtilClass.Convert16ToShiftJIs(sb.ToString());
                 // When all four PIN-area fields read FF, the area counts as blank and the C-PIN
                 // values keep their earlier values.
                 if (target[24].Equals("FF") && target[25].Equals("FF") && target[26].Equals("FF") && target[27].Equals("FF"))
@@ -2984,7 +2980,7 @@ namespace FennoNia.ViewModels
                 vlm.IsCancel = true;
                 _progressbarDialogXaml.Close();
                 return;
-            };
+            }
 
             vlm.ProgressValue += 20;
             _singletonData.OpModeTypeProperty = OpModeType.Interlocking;

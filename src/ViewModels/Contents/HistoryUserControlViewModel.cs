@@ -157,8 +157,7 @@ namespace FennoNia.ViewModels.Contents
         {
             // The command parameter must be the HistoryUserControl; any other type throws
             // InvalidCastException.
-            HistoryUserControl uc = (HistoryUserControl)x;
-            _ucXaml = uc;
+            _ucXaml = (HistoryUserControl)x;
 
             // メインウィンドウを取得
             _mainWindow = WindowClass.GetMainView();
@@ -223,7 +222,6 @@ namespace FennoNia.ViewModels.Contents
             _isCircuitFailure = false;
 
             // デフォルト文言
-            string defaultChar = this.defaultChar;
 
             _ucXaml.BatteryUsages_NumberOfCharges.Text = defaultChar + " " + times;
             _ucXaml.BatteryUsages_NumberOfCharges.Text = defaultChar;
@@ -1050,9 +1048,6 @@ namespace FennoNia.ViewModels.Contents
 
             // 解除日時
             DateTime limitDate = UtilClass.GetNowDateTime();
-
-            // テキストボックスの表示データ
-            string remainTimeText = string.Empty;
 
             if (string.IsNullOrEmpty(batteryTimerLock) || string.IsNullOrEmpty(remainTime))
             {
@@ -2276,8 +2271,7 @@ namespace FennoNia.ViewModels.Contents
             {
                 // The gauge rises in 60 mV steps from 3460: 3460–3519 → 3, 3700 → 3 + 240 / 60 =
                 // 7, 3940–3999 → 11. The ranges meet the fixed bands above without gaps.
-                string gage = (3 + (voltage - 3460) / 60).ToString();
-                return gage;
+                return (3 + (voltage - 3460) / 60).ToString();
             }
         }
 
@@ -2796,12 +2790,12 @@ namespace FennoNia.ViewModels.Contents
                     break;
             }
 
-            bool isTripClear = await GetTripClear(commandToSend, listData);
+            await GetTripClear(commandToSend, listData);
 
             // 処理に時間がかかる場合があるため、少し間を置く
             await Task.Delay(1000);
 
-            bool driveOperation = await ReadToolOperationInfo();
+            await ReadToolOperationInfo();
         }
 
         /// <summary>

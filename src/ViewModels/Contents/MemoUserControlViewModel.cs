@@ -78,8 +78,7 @@ namespace FennoNia.ViewModels.Contents
     /// </summary>
     public void Loaded(object x)
     {
-      var ce = (MemoUserControl)x;
-      _ucXaml = ce;
+      _ucXaml = (MemoUserControl)x;
 
       _mainWindow = WindowClass.GetMainView();
 
@@ -683,8 +682,7 @@ namespace FennoNia.ViewModels.Contents
     private async Task WriteDataBigAsync()
     {
       // 入れ替えチェック
-      bool isNotChangedConnectedDevice = false;
-      isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(true, false);
+      bool isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(true, false);
       if (!isNotChangedConnectedDevice)
       {
         return;
@@ -742,8 +740,7 @@ namespace FennoNia.ViewModels.Contents
     private async Task WriteDataSmallAsync()
     {
       // 入れ替えチェック
-      bool isNotChangedConnectedDevice = false;
-      isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(true, false);
+      bool isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(true, false);
       if (!isNotChangedConnectedDevice)
       {
         return;
@@ -769,11 +766,11 @@ namespace FennoNia.ViewModels.Contents
       {
         if (i < 24)
         {
-          memo2.Add(Convert.ToByte(option[i]));
+          memo2.Add(option[i]);
         }
         else
         {
-          memo1.Add(Convert.ToByte(option[i]));
+          memo1.Add(option[i]);
         }
       }
       //メモ：小1
@@ -863,12 +860,12 @@ namespace FennoNia.ViewModels.Contents
           // response gives six memo elements and four kept bytes.
           if (i < target.Length - 4)
           {
-            sb.Append(target[i].ToString());
+            sb.Append(target[i]);
           }
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i].ToString())));
+            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
           }
         }
         // メモ：16進数→Shift-Jis変換
@@ -946,7 +943,7 @@ namespace FennoNia.ViewModels.Contents
         StringBuilder sb = new StringBuilder();
         for (int i = 0; i < target.Length; i++)
         {
-          sb.Append(target[i].ToString());
+          sb.Append(target[i]);
         }
         _responseSmallMemo1 = sb.ToString();
         return true;
@@ -975,12 +972,12 @@ namespace FennoNia.ViewModels.Contents
         {
           if (i < target.Length - 4)
           {
-            sb.Append(target[i].ToString());
+            sb.Append(target[i]);
           }
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i].ToString())));
+            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
           }
         }
         _responseSmallMemo2 = sb.ToString();
@@ -1030,8 +1027,7 @@ namespace FennoNia.ViewModels.Contents
     private async Task WriteDataBatteryAsync()
     {
       // 入れ替えチェック
-      bool isNotChangedConnectedDevice = false;
-      isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(false, true);
+      bool isNotChangedConnectedDevice = await IsNotChangedConnectedDevice(false, true);
       if (!isNotChangedConnectedDevice)
       {
         return;
@@ -1106,12 +1102,12 @@ namespace FennoNia.ViewModels.Contents
           {
             // 醸成するとFFで表示されるため00に変換
             if (target[i].Equals("FF")) target[i] = "00";
-            sb.Append(target[i].ToString());
+            sb.Append(target[i]);
           }
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteBattery.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i].ToString())));
+            _saveByteBattery.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
           }
         }
         string memo = UtilClass.Convert16ToShiftJIs(sb.ToString());
@@ -1248,12 +1244,12 @@ namespace FennoNia.ViewModels.Contents
             {
               case 25:
                 // 25　ピンフラグの開始位置
-                _toolPinFlagValue = target[i].ToString();
+                _toolPinFlagValue = target[i];
                 break;
               case 26:
                 // The two elements are joined in response order, converted, and then left-padded
                 // to four characters.
-                string pin = target[i].ToString() + target[i + 1].ToString();
+                string pin = target[i] + target[i + 1];
                 _toolPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
                 break;
             }
@@ -1297,14 +1293,14 @@ namespace FennoNia.ViewModels.Contents
             {
               case 20:
                 // 20　バッテリ種類選択モードフラグ
-                _batteryMonitorFlagValue = target[i].ToString();
+                _batteryMonitorFlagValue = target[i];
                 break;
               case 21:
                 // 21　ピンフラグの開始位置(負極側)
-                _batteryPinFlagValue = target[i].ToString();
+                _batteryPinFlagValue = target[i];
                 break;
               case 22:
-                string pin = target[i].ToString() + target[i + 1].ToString();
+                string pin = target[i] + target[i + 1];
                 _batteryPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
                 break;
             }
