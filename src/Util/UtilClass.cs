@@ -117,7 +117,7 @@ namespace FennoNia.Util
         /// </summary>
         /// <param name="target">変換対象の16進数</param>
         /// <returns>10進数</returns>
-        public static int Convert10xTo16x(string target)
+        public static int Convert16xTo10x(string target)
         {
             // Reads the text as hex, e.g. "0A" gives 10. A leading "0x" is not accepted.
             return int.Parse(target, NumberStyles.HexNumber);
@@ -128,7 +128,7 @@ namespace FennoNia.Util
         /// </summary>
         /// <param name="target">変換対象の10進数</param>
         /// <returns>2進数8桁</returns>
-        public static string Convert2xTo10x(int target)
+        public static string Convert10xTo2x(int target)
         {
             // Pads to at least 8 binary digits but never truncates, e.g. 10 gives "00001010" while
             // 300 gives nine digits.
@@ -258,7 +258,7 @@ namespace FennoNia.Util
         public static string Convert8bitDropDigits(string target)
         {
             //２桁数字を２進数8桁に戻す
-            string bytes = Convert2xTo10x(Convert10xTo16x(target));
+            string bytes = Convert10xTo2x(Convert16xTo10x(target));
 
             //先頭１桁を0にして16進数２桁に戻す
             string clipByte = "0" + bytes.Substring(1);
@@ -384,10 +384,10 @@ namespace FennoNia.Util
             string char6_8Bit = Convert8bitDropDigits(productName2);
 
             // ３文字目
-            string char3 = Convert2xTo10x(Convert10xTo16x(productName1)).Substring(0, 1);
+            string char3 = Convert10xTo2x(Convert16xTo10x(productName1)).Substring(0, 1);
 
             // ４文字目
-            string char4 = Convert2xTo10x(Convert10xTo16x(productName2)).Substring(0, 1);
+            string char4 = Convert10xTo2x(Convert16xTo10x(productName2)).Substring(0, 1);
 
             // シリーズ20Aの判定
             IsSeries = IsToolModelSeries(char3, char4);
@@ -524,7 +524,7 @@ namespace FennoNia.Util
         {
             // Uses the top bit of the one-byte hex value, e.g. "80" gives true and "7F" gives
             // false.
-            string char5 = Convert2xTo10x(Convert10xTo16x(mpuVersion)).Substring(0, 1);
+            string char5 = Convert10xTo2x(Convert16xTo10x(mpuVersion)).Substring(0, 1);
             return "1" == char5;
         }
 
@@ -794,7 +794,7 @@ namespace FennoNia.Util
 
             // Reads the second-highest of the 8 bits; a 0 there means the flag is set. Example:
             // "40" gives false, "80" gives true.
-            string flag = Convert2xTo10x(Convert10xTo16x(batteryPinFlag)).Substring(1, 1);
+            string flag = Convert10xTo2x(Convert16xTo10x(batteryPinFlag)).Substring(1, 1);
             return "0" == flag;
         }
 
@@ -803,7 +803,7 @@ namespace FennoNia.Util
             if (string.IsNullOrEmpty(batteryPinFlag)) return false;
 
             // Reads the third-highest bit, with the same meaning as above, e.g. "20" gives false.
-            string flag = Convert2xTo10x(Convert10xTo16x(batteryPinFlag)).Substring(2, 1);
+            string flag = Convert10xTo2x(Convert16xTo10x(batteryPinFlag)).Substring(2, 1);
             return "0" == flag;
         }
 

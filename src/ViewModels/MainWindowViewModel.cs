@@ -1976,7 +1976,7 @@ namespace FennoNia.ViewModels
                 if (result.Length >= 48)
                 {
                     string pin = result.Substring(44, 4);
-                    _singletonData.BatteryPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.BatteryPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                     _singletonData.BatteryPinFlagProperty = result.Substring(42, 2);
                     _singletonData.BatteryMonitorFlagProperty = result.Substring(40, 2);
 
@@ -2020,7 +2020,7 @@ namespace FennoNia.ViewModels
                 if (result.Length >= 8)
                 {
                     string pin = result.Substring(2, 4);
-                    _singletonData.BatteryCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.BatteryCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                 }
 
                 OutputLogsModel.DebugLog("バッテリC-PIN(値): " + _singletonData.BatteryCPinVaueProperty);
@@ -2056,7 +2056,7 @@ namespace FennoNia.ViewModels
                 if (result.Length >= 8)
                 {
                     string pin = result.Substring(2, 4);
-                    _singletonData.BatteryCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.BatteryCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                 }
 
                 OutputLogsModel.DebugLog("バッテリC-PIN(値): " + _singletonData.BatteryCPinVaueProperty);
@@ -2086,7 +2086,7 @@ namespace FennoNia.ViewModels
                 if (result.Length >= 464 + 4)
                 {
                     string pin = result.Substring(464, 4);
-                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                     _singletonData.ToolCPinFlagProperty = result.Substring(462, 2);
 
                     OutputLogsModel.DebugLog("メモ大:機器C-PIN(値): " + _singletonData.ToolCPinVaueProperty);
@@ -2118,7 +2118,7 @@ namespace FennoNia.ViewModels
                 if (result.Length >= 52 + 4)
                 {
                     string pin = result.Substring(52, 4);
-                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                     _singletonData.ToolCPinFlagProperty = result.Substring(50, 2);
 
                     OutputLogsModel.DebugLog("メモ小:機器C-PIN(値): " + _singletonData.ToolCPinVaueProperty);
@@ -2152,7 +2152,7 @@ namespace FennoNia.ViewModels
                     // The two time bytes arrive low byte first and are swapped here. A result
                     // starting "01003412" gives lock "01" and time text "1234" before conversion.
                     string time = result.Substring(6, 2) + result.Substring(4, 2);
-                    _singletonData.BatteryTimerValueProperty = UtilClass.Convert10xTo16x(time).ToString();
+                    _singletonData.BatteryTimerValueProperty = UtilClass.Convert16xTo10x(time).ToString();
                     _singletonData.BatteryTimerLockPropertyProperty = result.Substring(0, 2);
 
                     OutputLogsModel.DebugLog("タイマー(残り時間): " + _singletonData.BatteryTimerValueProperty);
@@ -2316,10 +2316,10 @@ namespace FennoNia.ViewModels
             // become one byte of the two-byte request.
             string pin16 = UtilClass.Convertx16toPin(pin);
 
-            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(0, 2)));
+            pinByte = Convert.ToByte(UtilClass.Convert16xTo10x(pin16.Substring(0, 2)));
             listData.Add(pinByte);
 
-            pinByte = Convert.ToByte((UtilClass.Convert10xTo16x(pin16.Substring(2, 2))));
+            pinByte = Convert.ToByte((UtilClass.Convert16xTo10x(pin16.Substring(2, 2))));
             listData.Add(pinByte);
 
             OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostCollateBatteryCPin));
@@ -2377,10 +2377,10 @@ namespace FennoNia.ViewModels
             // command.
             string pin16 = UtilClass.Convertx16toPin(pin);
 
-            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(0, 2)));
+            pinByte = Convert.ToByte(UtilClass.Convert16xTo10x(pin16.Substring(0, 2)));
             listData.Add(pinByte);
 
-            pinByte = Convert.ToByte((UtilClass.Convert10xTo16x(pin16.Substring(2, 2))));
+            pinByte = Convert.ToByte((UtilClass.Convert16xTo10x(pin16.Substring(2, 2))));
             listData.Add(pinByte);
 
             OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostCollateProductPin));
@@ -2428,10 +2428,10 @@ namespace FennoNia.ViewModels
             // gives the PIN back: "1234" is 0x04D2, sent as 04 D2.
             string pin16 = UtilClass.Convertx16toPin(pin);
 
-            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(0, 2)));
+            pinByte = Convert.ToByte(UtilClass.Convert16xTo10x(pin16.Substring(0, 2)));
             listData.Add(pinByte);
 
-            pinByte = Convert.ToByte(UtilClass.Convert10xTo16x(pin16.Substring(2, 2)));
+            pinByte = Convert.ToByte(UtilClass.Convert16xTo10x(pin16.Substring(2, 2)));
             listData.Add(pinByte);
 
             (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(baseCommand, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
@@ -2454,8 +2454,8 @@ namespace FennoNia.ViewModels
             // 48 hours is 0x0030, sent as 00 30.
             string hours16 = UtilClass.Convertx16toNumber(hours.ToString(), 4);
 
-            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(hours16.Substring(0, 2))));
-            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(hours16.Substring(2, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert16xTo10x(hours16.Substring(0, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert16xTo10x(hours16.Substring(2, 2))));
 
             OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostBatteryTimer));
             (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(SendCommandClass.PostBatteryTimer, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
@@ -2480,8 +2480,8 @@ namespace FennoNia.ViewModels
             // reverses the two bytes, so they are sent as 12 00.
             string machine = "00" + (isBattery ? "1" : "0") + (isProduct ? _singletonData.ConnectMachineProperty.Substring(3, 1) : "0");
 
-            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(machine.Substring(2, 2))));
-            listData.Add(Convert.ToByte(UtilClass.Convert10xTo16x(machine.Substring(0, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert16xTo10x(machine.Substring(2, 2))));
+            listData.Add(Convert.ToByte(UtilClass.Convert16xTo10x(machine.Substring(0, 2))));
 
             OutputLogsModel.SendReceiveWriteLog(OutputLogsModel.SendReceiveStatusType.CommandDefineName, nameof(SendCommandClass.PostSubjectMachine));
             (Services.SerialPortService.CommandStatus, string) res = await _serialPortService.PostSendCommandAsync(SendCommandClass.PostSubjectMachine, listData.ToArray(), DefineClass.SendTimeoutMilliseconds);
@@ -2673,7 +2673,7 @@ namespace FennoNia.ViewModels
                     // The C-PIN is fields 26 and 27 joined, e.g. "12" and "34" give "1234" before
                     // conversion. Field 25 is the PIN flag.
                     string pin = target[26] + target[27];
-                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                    _singletonData.ToolCPinVaueProperty = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                     _singletonData.ToolCPinFlagProperty = target[25];
 
                     OutputLogsModel.DebugLog("メモ小:機器C-PIN(値): " + _singletonData.ToolCPinVaueProperty);
@@ -3386,16 +3386,16 @@ namespace FennoNia.ViewModels
             switch (opMode)
             {
                 case OpModeType.Interlocking:
-                    modeByte = Convert.ToByte(UtilClass.Convert10xTo16x("00"));
+                    modeByte = Convert.ToByte(UtilClass.Convert16xTo10x("00"));
                     break;
                 case OpModeType.SingleNoParameters:
-                    modeByte = Convert.ToByte(UtilClass.Convert10xTo16x("01"));
+                    modeByte = Convert.ToByte(UtilClass.Convert16xTo10x("01"));
                     break;
                 case OpModeType.SingleParameters:
-                    modeByte = Convert.ToByte(UtilClass.Convert10xTo16x("02"));
+                    modeByte = Convert.ToByte(UtilClass.Convert16xTo10x("02"));
                     break;
                 default:
-                    modeByte = Convert.ToByte(UtilClass.Convert10xTo16x("FF"));
+                    modeByte = Convert.ToByte(UtilClass.Convert16xTo10x("FF"));
                     break;
             }
 

@@ -664,19 +664,19 @@ namespace FennoNia.ViewModels.Contents
                     return false;
 
                 // AFT作動回数
-                int AFTCount = UtilClass.Convert10xTo16x(target[0] + target[1]) - 10;
+                int AFTCount = UtilClass.Convert16xTo10x(target[0] + target[1]) - 10;
                 // トリップ
-                int AFTCountTrip = UtilClass.Convert10xTo16x(target[2] + target[3]) - 10;
+                int AFTCountTrip = UtilClass.Convert16xTo10x(target[2] + target[3]) - 10;
 
                 // 駆動回数
-                int driveCount = UtilClass.Convert10xTo16x(target[4] + target[5] + target[6] + target[7]) - 10;
+                int driveCount = UtilClass.Convert16xTo10x(target[4] + target[5] + target[6] + target[7]) - 10;
                 // トリップ
-                int driveCountTrip = UtilClass.Convert10xTo16x(target[8] + target[9] + target[10] + target[11]) - 10;
+                int driveCountTrip = UtilClass.Convert16xTo10x(target[8] + target[9] + target[10] + target[11]) - 10;
 
                 // 駆動時間
-                int driveTime = UtilClass.Convert10xTo16x(target[12] + target[13] + target[14] + target[15]) / 10 - 30;
+                int driveTime = UtilClass.Convert16xTo10x(target[12] + target[13] + target[14] + target[15]) / 10 - 30;
                 // トリップ
-                int driveTimeTrip = UtilClass.Convert10xTo16x(target[16] + target[17] + target[18] + target[19]) / 10 - 30;
+                int driveTimeTrip = UtilClass.Convert16xTo10x(target[16] + target[17] + target[18] + target[19]) / 10 - 30;
 
                 // Drive time is divided by 10 with integer division before 30 is subtracted: 505 →
                 // 50 → 20.
@@ -729,23 +729,23 @@ namespace FennoNia.ViewModels.Contents
                     return false;
 
                 // バッテリ過負荷保護
-                int numberOfBatteryOverload = UtilClass.Convert10xTo16x(target[20] + target[21]) - 10;
+                int numberOfBatteryOverload = UtilClass.Convert16xTo10x(target[20] + target[21]) - 10;
 
                 // 製品過負荷保護
-                int numberOfToolOverload = UtilClass.Convert10xTo16x(target[0] + target[1]) +
-                                           UtilClass.Convert10xTo16x(target[4] + target[5]) +
-                                           UtilClass.Convert10xTo16x(target[8] + target[9]) +
-                                           UtilClass.Convert10xTo16x(target[10] + target[11]) +
-                                           UtilClass.Convert10xTo16x(target[18] + target[19]) - 10;
+                int numberOfToolOverload = UtilClass.Convert16xTo10x(target[0] + target[1]) +
+                                           UtilClass.Convert16xTo10x(target[4] + target[5]) +
+                                           UtilClass.Convert16xTo10x(target[8] + target[9]) +
+                                           UtilClass.Convert16xTo10x(target[10] + target[11]) +
+                                           UtilClass.Convert16xTo10x(target[18] + target[19]) - 10;
 
                 // 製品温度保護
-                int numberOfToolTemperature = UtilClass.Convert10xTo16x(target[12] + target[13]) - 10;
+                int numberOfToolTemperature = UtilClass.Convert16xTo10x(target[12] + target[13]) - 10;
 
                 // 製品モーターロック
-                int numberOfToolMotorLock = UtilClass.Convert10xTo16x(target[6] + target[7]) + UtilClass.Convert10xTo16x(target[16] + target[17]) - 10;
+                int numberOfToolMotorLock = UtilClass.Convert16xTo10x(target[6] + target[7]) + UtilClass.Convert16xTo10x(target[16] + target[17]) - 10;
 
                 // 製品その他
-                int numberOfToolOther = UtilClass.Convert10xTo16x(target[14] + target[15]) - 10;
+                int numberOfToolOther = UtilClass.Convert16xTo10x(target[14] + target[15]) - 10;
 
                 // Tool overload adds five two-field counters and motor lock adds two. Each sum has
                 // 10 subtracted once, not once per counter, so five counters of 4 give 20 − 10 =
@@ -1018,7 +1018,7 @@ namespace FennoNia.ViewModels.Contents
                 _batteryTimerLock = string.Empty;
 
                 string time = target[1] + target[2];
-                _remainTime = UtilClass.Convert10xTo16x(time).ToString();
+                _remainTime = UtilClass.Convert16xTo10x(time).ToString();
                 _batteryTimerLock = target[0];
 
                 OutputLogsModel.DebugLog("タイマー設定(残り時間): " + _remainTime);
@@ -1188,7 +1188,7 @@ namespace FennoNia.ViewModels.Contents
                     return false;
 
                 // The count joins target[1] + target[2]. Zero or less keeps the default text.
-                int numberOfCharges = UtilClass.Convert10xTo16x(target[1] + target[2]);
+                int numberOfCharges = UtilClass.Convert16xTo10x(target[1] + target[2]);
                 OutputLogsModel.DebugLog($"充電回数 : {numberOfCharges}");
 
                 if (numberOfCharges <= 0)
@@ -1264,10 +1264,10 @@ namespace FennoNia.ViewModels.Contents
             int FCC_CDI = 0;
             // Indexes 5 and 4 re-join the FCC reply as target[1] + target[2], which reverses the
             // order in which it was stored.
-            int FCC = UtilClass.Convert10xTo16x(_degreeOfDeteriorationData[5] + _degreeOfDeteriorationData[4]);
+            int FCC = UtilClass.Convert16xTo10x(_degreeOfDeteriorationData[5] + _degreeOfDeteriorationData[4]);
             // This is the product of entries 1 and 2, scaled by 100 and by 0.95. Example: values
             // 30 and 2 give 30 × 2 × 100 × 0.95 = 5700.
-            double FR_FCC = UtilClass.Convert10xTo16x(_degreeOfDeteriorationData[1]) * UtilClass.Convert10xTo16x(_degreeOfDeteriorationData[2]) * 100 * 0.95;
+            double FR_FCC = UtilClass.Convert16xTo10x(_degreeOfDeteriorationData[1]) * UtilClass.Convert16xTo10x(_degreeOfDeteriorationData[2]) * 100 * 0.95;
 
             // FCC_CDIが0x0000の場合は下記の値を使用する。
             if (_degreeOfDeteriorationData[9].Equals("00") && _singletonData.BatteryModelNameProperty.Equals("BL4040"))
@@ -1282,7 +1282,7 @@ namespace FennoNia.ViewModels.Contents
             }
             else
             {
-                FCC_CDI = UtilClass.Convert10xTo16x(_degreeOfDeteriorationData[7] + _degreeOfDeteriorationData[6]);
+                FCC_CDI = UtilClass.Convert16xTo10x(_degreeOfDeteriorationData[7] + _degreeOfDeteriorationData[6]);
             }
 
             OutputLogsModel.DebugLog($"FCC : {FCC}, FCC_CDI : {FCC_CDI}, FR_FCC : {FR_FCC}");
@@ -1562,7 +1562,7 @@ namespace FennoNia.ViewModels.Contents
 
                 // The raw value is divided by 256 and floored: 0x3280 = 12928 gives 50.5, shown as
                 // 50.
-                double currentSOC = UtilClass.Convert10xTo16x(target[1] + target[2]) / 256.0;
+                double currentSOC = UtilClass.Convert16xTo10x(target[1] + target[2]) / 256.0;
 
                 OutputLogsModel.DebugLog($"残容量 : {Math.Floor(currentSOC)}");
 
@@ -1709,7 +1709,7 @@ namespace FennoNia.ViewModels.Contents
                 if (target == null || target.Length < 5)
                     return -1;
 
-                int cellTemperature1 = UtilClass.Convert10xTo16x(target[1] + target[2]);
+                int cellTemperature1 = UtilClass.Convert16xTo10x(target[1] + target[2]);
 
                 OutputLogsModel.DebugLog($"バッテリセル温度1 (ケルビン) : {cellTemperature1}");
 
@@ -1750,7 +1750,7 @@ namespace FennoNia.ViewModels.Contents
                 if (target == null || target.Length < 5)
                     return -1;
 
-                int cellTemperature2 = UtilClass.Convert10xTo16x(target[1] + target[2]);
+                int cellTemperature2 = UtilClass.Convert16xTo10x(target[1] + target[2]);
 
                 OutputLogsModel.DebugLog($"バッテリセル温度2 (ケルビン) : {cellTemperature2}");
 
@@ -1791,7 +1791,7 @@ namespace FennoNia.ViewModels.Contents
                 if (target == null || target.Length < 5)
                     return false;
 
-                int voltage = UtilClass.Convert10xTo16x(target[1] + target[2]);
+                int voltage = UtilClass.Convert16xTo10x(target[1] + target[2]);
 
                 OutputLogsModel.DebugLog($"バッテリ電圧 (mV) : {voltage}");
 
@@ -2023,14 +2023,14 @@ namespace FennoNia.ViewModels.Contents
                 target[2] = UtilClass.Convert8bitDropDigits(target[2]);
                 // Each name byte must be printable ASCII, 0x20 to 0x7E. Otherwise the slot is
                 // stored as a blank row and its count command is not sent.
-                if (UtilClass.Convert10xTo16x(target[2]) < 0x20 || UtilClass.Convert10xTo16x(target[2]) > 0x7e)
+                if (UtilClass.Convert16xTo10x(target[2]) < 0x20 || UtilClass.Convert16xTo10x(target[2]) > 0x7e)
                 {
                     _connectSeriesList.Add("ZZZZ");
                     return true;
                 }
 
                 target[3] = UtilClass.Convert8bitDropDigits(target[3]);
-                if (UtilClass.Convert10xTo16x(target[3]) < 0x20 || UtilClass.Convert10xTo16x(target[3]) > 0x7e)
+                if (UtilClass.Convert16xTo10x(target[3]) < 0x20 || UtilClass.Convert16xTo10x(target[3]) > 0x7e)
                 {
                     _connectSeriesList.Add("ZZZZ");
                     return true;
@@ -2073,7 +2073,7 @@ namespace FennoNia.ViewModels.Contents
 
                 // The count is joined as target[3] + target[2], the reverse of the name's order.
                 // Example: target[2] "0C" and target[3] "00" give "000C", which is shown as 12.
-                outputText = outputText + "-" + UtilClass.Convert10xTo16x(target[3] + target[2]).ToString();
+                outputText = outputText + "-" + UtilClass.Convert16xTo10x(target[3] + target[2]).ToString();
             }
             else
             {
@@ -2207,7 +2207,7 @@ namespace FennoNia.ViewModels.Contents
                     return false;
                 }
 
-                int voltage = UtilClass.Convert10xTo16x(target[1] + target[2]);
+                int voltage = UtilClass.Convert16xTo10x(target[1] + target[2]);
 
                 OutputLogsModel.DebugLog($"セル電圧{cellNumber} (mV) : {voltage}");
 
@@ -2355,8 +2355,8 @@ namespace FennoNia.ViewModels.Contents
 
                 // Each reply supplies two sections, and the lower-numbered one comes from
                 // target[2].
-                int section1 = UtilClass.Convert10xTo16x(target[2]);
-                int section2 = UtilClass.Convert10xTo16x(target[1]);
+                int section1 = UtilClass.Convert16xTo10x(target[2]);
+                int section2 = UtilClass.Convert16xTo10x(target[1]);
 
                 OutputLogsModel.DebugLog($"最高温度ヒストグラム 区分{sectionNumber},{sectionNumber + 1} : {section1},{section2}");
 
@@ -2485,8 +2485,8 @@ namespace FennoNia.ViewModels.Contents
                 if (target == null || target.Length < 5)
                     return false;
 
-                int section1 = UtilClass.Convert10xTo16x(target[2]);
-                int section2 = UtilClass.Convert10xTo16x(target[1]);
+                int section1 = UtilClass.Convert16xTo10x(target[2]);
+                int section2 = UtilClass.Convert16xTo10x(target[1]);
 
                 OutputLogsModel.DebugLog($"最大電流ヒストグラム 区分{sectionNumber},{sectionNumber + 1} : {section1},{section2}");
 
@@ -2540,7 +2540,7 @@ namespace FennoNia.ViewModels.Contents
             // long.
             optionText = _failurePartDiagnosisData[0];
             secondLetter = optionText.Substring(1, 1);
-            letter_bit = UtilClass.Convert2xTo10x(UtilClass.Convert10xTo16x(secondLetter));
+            letter_bit = UtilClass.Convert10xTo2x(UtilClass.Convert16xTo10x(secondLetter));
             if (letter_bit.Substring(6, 1).Equals("1"))
             {
                 OutputLogsModel.DebugLog("SID1 bit1 = 1 : 回路故障");
@@ -2559,12 +2559,12 @@ namespace FennoNia.ViewModels.Contents
             // bit4-7) and the second is the lower digit (logged as bit0-3).
             firstLetter = optionText.Substring(0, 1);
             secondLetter = optionText.Substring(1, 1);
-            if (UtilClass.Convert10xTo16x(secondLetter) >= 4)
+            if (UtilClass.Convert16xTo10x(secondLetter) >= 4)
             {
                 OutputLogsModel.DebugLog("SID2 bit0-3 ≧ 4 : セル故障");
                 _isCellFailure = true;
             }
-            if (UtilClass.Convert10xTo16x(firstLetter) >= 3)
+            if (UtilClass.Convert16xTo10x(firstLetter) >= 3)
             {
                 OutputLogsModel.DebugLog("SID2 bit4-7 ≧ 3 : セル故障");
                 _isCellFailure = true;
@@ -2577,12 +2577,12 @@ namespace FennoNia.ViewModels.Contents
             optionText = _failurePartDiagnosisData[3];
             firstLetter = optionText.Substring(0, 1);
             secondLetter = optionText.Substring(1, 1);
-            if (UtilClass.Convert10xTo16x(secondLetter) >= 3)
+            if (UtilClass.Convert16xTo10x(secondLetter) >= 3)
             {
                 OutputLogsModel.DebugLog("SID4 bit0-3 ≧ 3 : 回路故障");
                 _isCircuitFailure = true;
             }
-            if (UtilClass.Convert10xTo16x(firstLetter) >= 8)
+            if (UtilClass.Convert16xTo10x(firstLetter) >= 8)
             {
                 OutputLogsModel.DebugLog("SID4 bit4-7 ≧ 8 : 回路故障");
                 _isCircuitFailure = true;
@@ -2594,8 +2594,8 @@ namespace FennoNia.ViewModels.Contents
             firstLetter = optionText.Substring(0, 1);
             secondLetter = optionText.Substring(1, 1);
             // An odd upper digit means bit 4 of the byte is set.
-            if (UtilClass.Convert10xTo16x(secondLetter) >= 4 ||
-                UtilClass.Convert10xTo16x(firstLetter) % 2 == 1)
+            if (UtilClass.Convert16xTo10x(secondLetter) >= 4 ||
+                UtilClass.Convert16xTo10x(firstLetter) % 2 == 1)
             {
                 OutputLogsModel.DebugLog("SID6 bit0-4 ≧ 4 : 回路故障");
                 _isCircuitFailure = true;
@@ -2606,8 +2606,8 @@ namespace FennoNia.ViewModels.Contents
             optionText = _failurePartDiagnosisData[7];
             firstLetter = optionText.Substring(0, 1);
             secondLetter = optionText.Substring(1, 1);
-            if (UtilClass.Convert10xTo16x(secondLetter) >= 4 ||
-                UtilClass.Convert10xTo16x(firstLetter) % 2 == 1)
+            if (UtilClass.Convert16xTo10x(secondLetter) >= 4 ||
+                UtilClass.Convert16xTo10x(firstLetter) % 2 == 1)
             {
                 OutputLogsModel.DebugLog("SID7 bit0-4 ≧ 4 : 回路故障");
                 _isCircuitFailure = true;

@@ -865,7 +865,7 @@ namespace FennoNia.ViewModels.Contents
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
+            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert16xTo10x(target[i])));
           }
         }
         // メモ：16進数→Shift-Jis変換
@@ -977,7 +977,7 @@ namespace FennoNia.ViewModels.Contents
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
+            _saveByteTool.Add(Convert.ToByte(UtilClass.Convert16xTo10x(target[i])));
           }
         }
         _responseSmallMemo2 = sb.ToString();
@@ -1107,7 +1107,7 @@ namespace FennoNia.ViewModels.Contents
           else
           {
             // データをコレクションに保持(16進数に変換)
-            _saveByteBattery.Add(Convert.ToByte(UtilClass.Convert10xTo16x(target[i])));
+            _saveByteBattery.Add(Convert.ToByte(UtilClass.Convert16xTo10x(target[i])));
           }
         }
         string memo = UtilClass.Convert16ToShiftJIs(sb.ToString());
@@ -1250,7 +1250,7 @@ namespace FennoNia.ViewModels.Contents
                 // The two elements are joined in response order, converted, and then left-padded
                 // to four characters.
                 string pin = target[i] + target[i + 1];
-                _toolPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                _toolPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                 break;
             }
           }
@@ -1301,7 +1301,7 @@ namespace FennoNia.ViewModels.Contents
                 break;
               case 22:
                 string pin = target[i] + target[i + 1];
-                _batteryPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert10xTo16x(pin).ToString());
+                _batteryPinValue = UtilClass.ConvertLeftZeroPadding(4, UtilClass.Convert16xTo10x(pin).ToString());
                 break;
             }
           }
