@@ -361,11 +361,8 @@ namespace FennoNia.ViewModels
             this.EndDayAreaTimeVisibility = "Visible";
             this.EndDayAreaDateVisibility = "Hidden";
 
-            DateTime limitDate = UtilClass.GetNowDateTime();
-            int convHourValue = 0;
-
-            limitDate = DatePickerTextBoxText;
-            convHourValue = UtilClass.ConvertLimitDateToHours(limitDate);
+            DateTime limitDate = DatePickerTextBoxText;
+            int convHourValue = UtilClass.ConvertLimitDateToHours(limitDate);
 
             // Clamped so the converted date never yields more hours than the text box accepts.
             if (convHourValue > 17520)
